@@ -1,0 +1,55 @@
+using DlaNexo_WPF;
+using DlaNexo_WPF.ViewModels;
+using Pomocne;
+using Xunit;
+
+namespace i_ZamDD.Tests
+{
+    public class DlaNexoTests
+    {
+        [Theory]
+        [InlineData(false, "Persist Security Info=True;User ID=sa;Password=tajne;Initial Catalog=Nexo_Firma;Data Source=SRV\\INSERTNEXO")]
+        [InlineData(true, "Integrated Security=SSPI;Persist Security Info=False;Initial Catalog=Nexo_Firma;Data Source=SRV\\INSERTNEXO")]
+        public void Polaczenie_MaJedenZDwochKsztaltow_IWracaPrzezRozbior(bool windows, string oczekiwane)
+        {
+            string polaczenie = LogowanieNexoLauncherViewModel.ZbudujPolaczenie("SRV\\INSERTNEXO", "Nexo_Firma", windows, "sa", "tajne");
+            Assert.Equal(oczekiwane, polaczenie);
+
+            string serwer, baza, login, haslo;
+            bool autentykacjaWindows;
+            Assert.True(LogowanieNexoLauncherViewModel.RozbierzPolaczenie(polaczenie, out serwer, out baza, out autentykacjaWindows, out login, out haslo));
+            Assert.Equal(new[] { "SRV\\INSERTNEXO", "Nexo_Firma" }, new[] { serwer, baza });
+            Assert.Equal(windows, autentykacjaWindows);
+            Assert.Equal(windows ? "|" : "sa|tajne", login + "|" + haslo);
+        }
+
+        [Fact]
+        public void Uzytkownik_WracaPrzezRozbior_ABlednyJestOdrzucany()
+        {
+            int id;
+            string login, haslo;
+            Assert.True(LogowanieNexoLauncherViewModel.RozbierzUzytkownika(LogowanieNexoLauncherViewModel.ZbudujUzytkownika(7, "Szef", "h"), out id, out login, out haslo));
+            Assert.Equal("7|Szef|h", id + "|" + login + "|" + haslo);
+
+            Assert.False(LogowanieNexoLauncherViewModel.RozbierzUzytkownika("Szef|h|x", out id, out login, out haslo));
+            Assert.False(LogowanieNexoLauncherViewModel.RozbierzUzytkownika("7|Szef", out id, out login, out haslo));
+        }
+
+        private const string Jawna = "L-1|1234567890|i-ZamDD|4.0|2030-12-31|3|Firma Sp. z o.o.|ZD;RK";
+
+        [Fact]
+        public void Licencja_DlaTegoNipIProgramu_JestWazna()
+        {
+            Assert.True(Licencja.CzyLicencjaDla(Szyfrowanie.Szyfrujv2(Jawna), "1234567890", "i-ZamDD"));
+        }
+
+        [Theory]
+        [InlineData(true, "L-1|9999999999|i-ZamDD|4.0|2030-12-31|3|Inna firma|ZD")]   // another NIP
+        [InlineData(true, "L-1|1234567890|i-ZamDD")]                                 // too few fields
+        [InlineData(false, Jawna)]                                                   // not encrypted
+        public void Licencja_InnaLubBledna_JestOdrzucana(bool szyfruj, string licencja)
+        {
+            Assert.False(Licencja.CzyLicencjaDla(szyfruj ? Szyfrowanie.Szyfrujv2(licencja) : licencja, "1234567890", "i-ZamDD"));
+        }
+    }
+}
