@@ -8,8 +8,6 @@ using System.Data;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Controls;
 using System.Windows;
-using Telerik.Windows.Data;
-using Telerik.Windows;
 using System.Runtime.InteropServices;
 
 namespace PomocneRad

@@ -14,12 +14,7 @@ using System.Data.Sql;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using Pomocne;
-using Nexo;
 using NexoHelperClass;
-using NexoHelperClass.Profil;
-using NexoHelperClass.Profil.Enums;
-using NexoHelperClass.Profil.Klasy;
-using NexoHelperClass.Profil.Interfejsy;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 

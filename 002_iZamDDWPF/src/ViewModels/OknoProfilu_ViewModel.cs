@@ -1,5 +1,5 @@
 using DlaNexo_WPF.ViewModels.Commands;
-using i_ZamDD_WPF.Pomocne;
+using Pomocne;
 using i_ZamDD_WPF.Wspolne;
 using Newtonsoft.Json;
 using System;

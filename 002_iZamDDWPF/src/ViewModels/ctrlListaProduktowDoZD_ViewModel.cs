@@ -8,13 +8,11 @@ using System.Text;
 using System.Windows;
 using System.Windows.Data;
 using DlaNexo_WPF.ViewModels;
-using i_ZamDD_WPF.Pomocne;
+using Pomocne;
 using i_ZamDD_WPF.UserControls;
 using i_ZamDD_WPF.Wspolne;
-using InsERT;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Data;
 
 namespace i_ZamDD_WPF.ViewModels
 {
@@ -780,9 +778,10 @@ namespace i_ZamDD_WPF.ViewModels
                     gvDane.Columns[gvDane.Columns.IndexOf(gvDane.Columns[t._Nazwa])].DisplayIndex = counter;
                     counter++;
                 }
-                // The DataTable column must be writable, so ticks from the grid are stored in the
-                // rows that Zamow reads.
+                // The DataTable columns must be writable, so ticks and quantities from the grid are
+                // stored in the rows that Zamow reads.
                 RadGVKolumny.Columns["Check"].ReadOnly = false;
+                RadGVKolumny.Columns["IleDoZam"].ReadOnly = false;
                 // tw_Id is needed by Zamow but is never shown.
                 gvDane.Columns["tw_Id"].IsVisible = false;
             }

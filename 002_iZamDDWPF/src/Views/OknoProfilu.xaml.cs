@@ -177,6 +177,8 @@ namespace i_ZamDD_WPF.Views
                 SConn = connStr;
                 sConStr = connStr;
                 cbGlobalny.IsChecked = !czyPrywatne;
+                // Callers hand CzyPubliczne on as the stored CzyPrywatne value (copy, new tab).
+                CzyPubliczne = czyPrywatne;
                 UstawPrzyciski();
                 OdswierzKolumny();
                 Ustawienia = zapytanie;
@@ -801,6 +803,7 @@ namespace i_ZamDD_WPF.Views
                 FiltrFlagi = PobierzFlagi("");
                 FiltrMagazynu =PobierzMagazyny("");
                 Nazwa = radTBNazwaProfilu.Text;
+                CzyPubliczne = Convert.ToBoolean(!cbGlobalny.IsChecked);
                 // The private flag is the negation of the "public" toggle. An indeterminate toggle
                 // gives a null bool?, which Convert.ToBoolean turns into false, so the profile is
                 // saved as public. The returned id replaces IdProfilu, so a profile with id 0 gets

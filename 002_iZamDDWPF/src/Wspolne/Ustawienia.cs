@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Data;
 
-namespace Pomocne
+namespace i_ZamDD_WPF.Wspolne
 {
     /// <summary>
     /// Hidden from COM even when the assembly exposes its other types to COM.
@@ -296,5 +296,62 @@ namespace Pomocne
             }
         }
         #endregion
+
+        /// <summary>
+        /// The profile's own order parameters, stored as JSON in Ustawienia_Profilu by
+        /// OknoProfilu.btnUstawieniaProfilu_Click. A missing row, NULL or empty value gives null,
+        /// so the caller falls back to the global settings.
+        /// </summary>
+        public static MyJsonDataClass ZaladujUstawienia(string sConStr, int idProfilu)
+        {
+            try
+            {
+                using (SqlConnection myConn = new SqlConnection(sConStr))
+                {
+                    myConn.Open();
+
+                    using (SqlCommand myCmd = new SqlCommand("SELECT Ustawienia_Profilu FROM [dbo].[__i-ZamDD_Profile] WHERE id_profilu = @id_profilu", myConn))
+                    {
+                        myCmd.Parameters.Add(new SqlParameter("@id_profilu", idProfilu));
+
+                        string sWartosc = Convert.ToString(myCmd.ExecuteScalar());
+                        return string.IsNullOrWhiteSpace(sWartosc) ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<MyJsonDataClass>(sWartosc);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the profile row through the [__i-ZamDD_Usun] procedure, on a connection opened
+        /// and disposed within this call.
+        /// </summary>
+        public static void UsunProfil(string sConStr, int idProfilu)
+        {
+            try
+            {
+                using (SqlConnection myConn = new SqlConnection(sConStr))
+                {
+                    myConn.Open();
+
+                    using (SqlCommand myCmd = new SqlCommand())
+                    {
+                        myCmd.CommandType = CommandType.StoredProcedure;
+                        myCmd.Connection = myConn;
+                        myCmd.CommandText = "[dbo].[__i-ZamDD_Usun]";
+                        myCmd.Parameters.Add(new SqlParameter("@id_profilu", idProfilu));
+
+                        int rowsDeleted = myCmd.ExecuteNonQuery();
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
     }
 }

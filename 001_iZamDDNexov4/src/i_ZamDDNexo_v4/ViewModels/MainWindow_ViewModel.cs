@@ -186,13 +186,14 @@ namespace i_ZamDDNexo_v4.ViewModels
 
         public ICommand radMenuParametry { get; set; }
         #endregion
-        private int _wybranaZakladka;
+        // The selected tab is the stored setting, so the header's shift after a copy or delete and
+        // the last tab of the previous run both reach WyswietlZakladki.
         public int WybranaZakladka
         {
-            get => _wybranaZakladka;
+            get => Properties.Settings.Default.WybranaZakladka;
             set
             {
-                _wybranaZakladka = value;
+                Properties.Settings.Default.WybranaZakladka = value;
                 OnPropertyChanged();
             }
         }
@@ -226,7 +227,7 @@ namespace i_ZamDDNexo_v4.ViewModels
 
                 this.sConStr = !string.IsNullOrEmpty(this.sConStr) ? this.sConStr : sConStr;
                 if (!string.IsNullOrEmpty(sUser))
-                    sUser = Szyfrowanie.Deszyfrujv2(sUser);
+                    this.sUser = Szyfrowanie.Deszyfrujv2(sUser);
 
                 #region setup komend
                 // przypisanie komend menu

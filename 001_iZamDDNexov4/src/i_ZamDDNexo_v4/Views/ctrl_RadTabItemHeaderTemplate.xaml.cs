@@ -13,7 +13,6 @@ using Newtonsoft.Json;
 using Pomocne;
 using DlaNexo_WPF.Views;
 using i_ZamDDNexo_v4.Properties;
-using i_ZamDD_WPF.Rastr;
 
 namespace i_ZamDDNexo_v4.Views
 {
@@ -30,19 +29,19 @@ namespace i_ZamDDNexo_v4.Views
         /// </summary>
         public static readonly DependencyProperty myDelegate = DependencyProperty.Register("Delegate", typeof(System.Delegate), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
         public static readonly DependencyProperty sConnStr = DependencyProperty.Register("ConnStr", typeof(string), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
-        public static readonly DependencyProperty czyDemo = DependencyProperty.Register("CzyDemo", typeof(bool), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
-        public static readonly DependencyProperty czyMoznaEdytowac = DependencyProperty.Register("CzyMoznaEdytowac", typeof(bool), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
-        public static readonly DependencyProperty wybranaZakladka = DependencyProperty.Register("WybranaZakladka", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
-        public static readonly DependencyProperty czyPubliczne = DependencyProperty.Register("CzyPubliczne", typeof(bool), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
-        public static readonly DependencyProperty idWlasciciela = DependencyProperty.Register("IdWlasciciela", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
-        public static readonly DependencyProperty idUsera = DependencyProperty.Register("IdUsera", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
+        public static readonly DependencyProperty czyDemo = DependencyProperty.Register("CzyDemo", typeof(bool), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(false));
+        public static readonly DependencyProperty czyMoznaEdytowac = DependencyProperty.Register("CzyMoznaEdytowac", typeof(bool), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(false));
+        public static readonly DependencyProperty wybranaZakladka = DependencyProperty.Register("WybranaZakladka", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(0));
+        public static readonly DependencyProperty czyPubliczne = DependencyProperty.Register("CzyPubliczne", typeof(bool), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(false));
+        public static readonly DependencyProperty idWlasciciela = DependencyProperty.Register("IdWlasciciela", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(0));
+        public static readonly DependencyProperty idUsera = DependencyProperty.Register("IdUsera", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(0));
         public static readonly DependencyProperty filtrGrupy = DependencyProperty.Register("FiltrGrupy", typeof(string), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
         public static readonly DependencyProperty filtrCechy = DependencyProperty.Register("FiltrCechy", typeof(string), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
         public static readonly DependencyProperty filtrFlagi = DependencyProperty.Register("FiltrFlagi", typeof(string), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
         public static readonly DependencyProperty filtrDostawcy = DependencyProperty.Register("FiltrDostawcy", typeof(string), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
         public static readonly DependencyProperty filtrProducenci = DependencyProperty.Register("FiltrProducenci", typeof(string), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
         public static readonly DependencyProperty filtrMagazyny = DependencyProperty.Register("FiltrMagazyny", typeof(string), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
-        public static readonly DependencyProperty idProfilu = DependencyProperty.Register("IdProfilu", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(null));
+        public static readonly DependencyProperty idProfilu = DependencyProperty.Register("IdProfilu", typeof(int), typeof(ctrl_RadTabItemHeaderTemplate), new PropertyMetadata(0));
 
         public MyDelegate Delegate
         {

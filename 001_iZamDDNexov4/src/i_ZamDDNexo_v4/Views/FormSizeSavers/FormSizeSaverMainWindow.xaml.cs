@@ -4,6 +4,46 @@ using System.Windows;
 
 namespace i_ZamDDNexo_v4.Views.FormSizeSavers
 {
+    /// <summary>
+    /// Keeps the main window's size, place and maximized state in one string setting.
+    /// </summary>
+    public static class FormSizeSaverMainWindow
+    {
+        /// <summary>
+        /// Restores the stored size at once, so the caller can read Height right after
+        /// registering (0 when nothing usable is stored), and the place and maximized state only
+        /// with a usable stored size. On closing it hands the current values to saveSetting.
+        /// </summary>
+        public static void RegisterForm(Window form, Func<string> getSetting, Action<string> saveSetting)
+        {
+            FormSizeSaverSettings settings = FormSizeSaverSettings.FromString(getSetting());
+            form.Height = settings.Height;
+            form.Width = settings.Width;
+            if (settings.Height >= 10)
+            {
+                form.WindowStartupLocation = WindowStartupLocation.Manual;
+                form.Top = settings.YLoc;
+                form.Left = settings.XLoc;
+                if (settings.Maximized)
+                    form.WindowState = WindowState.Maximized;
+            }
+
+            form.Closing += (sender, e) =>
+            {
+                // A maximized window keeps the size and place it returns to.
+                Rect granice = form.WindowState == WindowState.Normal ? new Rect(form.Left, form.Top, form.Width, form.Height) : form.RestoreBounds;
+                saveSetting(new FormSizeSaverSettings
+                {
+                    Height = granice.Height,
+                    Width = granice.Width,
+                    YLoc = granice.Top,
+                    XLoc = granice.Left,
+                    Maximized = form.WindowState == WindowState.Maximized
+                }.ToString());
+            };
+        }
+    }
+
     [Serializable]
     class FormSizeSaverSettings
     {
