@@ -50,19 +50,12 @@ namespace i_ZamDD_WPF.UserControls
                 using (SqlConnection myConn = new SqlConnection(sConStr))
                 {
                     myConn.Open();
-                    PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLGrupa, myConn, "SELECT Id, Nazwa FROM ModelDanychContainer.GrupyAsortymentu ORDER BY Id", "Id", "Nazwa");
+                    PomocneAutoCompleteBox.ZasilFiltry(myConn, ref radCDDLGrupa, ref radCDDLCecha, ref radCDDLDostawca, ref radCDDLProducent, ref radCDDLFlaga, ref radCDDLMagazyny);
                     vm.ListaGrup = radCDDLGrupa.ItemsSource as List<MyComboBoxList>;
-                    PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLCecha, myConn, "SELECT Id, Nazwa FROM ModelDanychContainer.CechyAsortymentu ORDER BY Id", "Id", "Nazwa");
                     vm.ListaCech = radCDDLCecha.ItemsSource as List<MyComboBoxList>;
-                    // Dostawcy mają w DaneAsortymentuDlaPodmiotow rolę 2, producenci 3.
-                    string sqlPodmioty = "SELECT p.Id AS Id, p.NazwaSkrocona AS Nazwa FROM [ModelDanychContainer].Podmioty P WHERE P.__MdmDiscriminator__='Podmiot' AND P.Id IN (SELECT Podmiot_Id FROM ModelDanychContainer.DaneAsortymentuDlaPodmiotow WHERE Rola =";
-                    PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLDostawca, myConn, sqlPodmioty + "2)", "Id", "Nazwa");
                     vm.ListaDostawcow = radCDDLDostawca.ItemsSource as List<MyComboBoxList>;
-                    PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLProducent, myConn, sqlPodmioty + "3)", "Id", "Nazwa");
                     vm.ListaProducentow = radCDDLProducent.ItemsSource as List<MyComboBoxList>;
-                    PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLFlaga, myConn, "SELECT Id,Nazwa FROM ModelDanychContainer.FlagiWlasne WHERE domena = 61 OR domena IS NULL ORDER BY Id", "Id", "Nazwa");
                     vm.ListaFlag = radCDDLFlaga.ItemsSource as List<MyComboBoxList>;
-                    PomocneAutoCompleteBox.ZasilKontrolkeMagazynu(ref radCDDLMagazyny, myConn);
                     vm.ListaMagazynow = radCDDLMagazyny.ItemsSource as List<MyComboBoxList>;
                 }
             }

@@ -426,49 +426,21 @@ namespace i_ZamDD_WPF.Views
         {
             try
             {
-                String sqlComm = "SELECT Id, Nazwa FROM ModelDanychContainer.GrupyAsortymentu ORDER BY Id";
-
                 // One connection serves all the filter queries and is closed at the end. On an
                 // exception it is left open, but the using block in ZasilKontrolki disposes it.
                 if (myConn.State == ConnectionState.Closed)
                 {
                     myConn.Open();
                 }
-                
-                Wspolne.PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLGrupa, myConn, sqlComm, "Id", "Nazwa");
+
+                Wspolne.PomocneAutoCompleteBox.ZasilFiltry(myConn, ref radCDDLGrupa, ref radCDDLCecha, ref radCDDLDostawca, ref radCDDLProducent, ref radCDDLFlaga, ref radCDDLMagazyny);
 
                 // The cast gives null if ZasilKontrolke sets an ItemsSource of another type.
                 vm.ListaGrup =radCDDLGrupa.ItemsSource as List<MyComboBoxList>;
-
-                sqlComm = "SELECT Id, Nazwa FROM ModelDanychContainer.CechyAsortymentu ORDER BY Id";
-                Wspolne.PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLCecha, myConn, sqlComm, "Id", "Nazwa");
                 vm.ListaCech = radCDDLCecha.ItemsSource as List<MyComboBoxList>;
-
-                sqlComm = @"SELECT p.Id AS Id, p.NazwaSkrocona AS Nazwa FROM [ModelDanychContainer].Podmioty P 
-                            WHERE P.__MdmDiscriminator__='Podmiot' AND P.Id 
-                            IN (
-                            select Podmiot_Id
-                            from ModelDanychContainer.DaneAsortymentuDlaPodmiotow
-                            WHERE Rola =2)";
-                Wspolne.PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLDostawca, myConn, sqlComm, "Id", "Nazwa");
                 vm.ListaDostawcow = radCDDLDostawca.ItemsSource as List<MyComboBoxList>;
-
-                sqlComm = @"SELECT p.Id AS Id, p.NazwaSkrocona AS Nazwa FROM [ModelDanychContainer].Podmioty P 
-                            WHERE P.__MdmDiscriminator__='Podmiot' AND P.Id 
-                            IN (
-                            select Podmiot_Id
-                            from ModelDanychContainer.DaneAsortymentuDlaPodmiotow
-                            WHERE Rola =3)";
-                Wspolne.PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLProducent, myConn, sqlComm, "Id", "Nazwa");
                 vm.ListaProducentow = radCDDLProducent.ItemsSource as List<MyComboBoxList>;
-
-                sqlComm = "SELECT Id,Nazwa FROM ModelDanychContainer.FlagiWlasne " +
-                    " WHERE domena = 61 OR domena IS NULL " +
-                    "ORDER BY Id";
-
-                Wspolne.PomocneAutoCompleteBox.ZasilKontrolke(ref radCDDLFlaga, myConn, sqlComm, "Id", "Nazwa");
                 vm.ListaFlag = radCDDLFlaga.ItemsSource as List<MyComboBoxList>;
-                Wspolne.PomocneAutoCompleteBox.ZasilKontrolkeMagazynu(ref radCDDLMagazyny, myConn);
                 vm.ListaMagazynow = radCDDLMagazyny.ItemsSource as List<MyComboBoxList>;
                
                 if (myConn.State == ConnectionState.Open)

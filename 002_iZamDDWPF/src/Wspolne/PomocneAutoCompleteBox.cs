@@ -71,6 +71,41 @@ namespace i_ZamDD_WPF.Wspolne
         }
 
         /// <summary>
+        /// Fills the six filter boxes of a profile (groups, features, suppliers, producers, flags,
+        /// warehouses) on the caller's open connection.
+        /// </summary>
+        public static void ZasilFiltry(SqlConnection myConn, ref RadAutoCompleteBox radCDDLGrupa, ref RadAutoCompleteBox radCDDLCecha, ref RadAutoCompleteBox radCDDLDostawca, ref RadAutoCompleteBox radCDDLProducent, ref RadAutoCompleteBox radCDDLFlaga, ref RadAutoCompleteBox radCDDLMagazyny)
+        {
+            String sqlComm = "SELECT Id, Nazwa FROM ModelDanychContainer.GrupyAsortymentu ORDER BY Id";
+            ZasilKontrolke(ref radCDDLGrupa, myConn, sqlComm, "Id", "Nazwa");
+
+            sqlComm = "SELECT Id, Nazwa FROM ModelDanychContainer.CechyAsortymentu ORDER BY Id";
+            ZasilKontrolke(ref radCDDLCecha, myConn, sqlComm, "Id", "Nazwa");
+
+            sqlComm = @"SELECT p.Id AS Id, p.NazwaSkrocona AS Nazwa FROM [ModelDanychContainer].Podmioty P 
+                            WHERE P.__MdmDiscriminator__='Podmiot' AND P.Id 
+                            IN (
+                            select Podmiot_Id
+                            from ModelDanychContainer.DaneAsortymentuDlaPodmiotow
+                            WHERE Rola =2)";
+            ZasilKontrolke(ref radCDDLDostawca, myConn, sqlComm, "Id", "Nazwa");
+
+            sqlComm = @"SELECT p.Id AS Id, p.NazwaSkrocona AS Nazwa FROM [ModelDanychContainer].Podmioty P 
+                            WHERE P.__MdmDiscriminator__='Podmiot' AND P.Id 
+                            IN (
+                            select Podmiot_Id
+                            from ModelDanychContainer.DaneAsortymentuDlaPodmiotow
+                            WHERE Rola =3)";
+            ZasilKontrolke(ref radCDDLProducent, myConn, sqlComm, "Id", "Nazwa");
+
+            sqlComm = "SELECT Id,Nazwa FROM ModelDanychContainer.FlagiWlasne " +
+                " WHERE domena = 61 OR domena IS NULL " +
+                "ORDER BY Id";
+            ZasilKontrolke(ref radCDDLFlaga, myConn, sqlComm, "Id", "Nazwa");
+            ZasilKontrolkeMagazynu(ref radCDDLMagazyny, myConn);
+        }
+
+        /// <summary>
         /// Zasila kontrolkę listą dostępnych Magazynów
         /// </summary>
         /// <param name="radCDDLMagazyny">AutoCompleteBox do zasilenia</param>
