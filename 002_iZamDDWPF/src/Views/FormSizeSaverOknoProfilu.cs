@@ -7,54 +7,37 @@ namespace i_ZamDD_WPF.Views
     /// Remembers the size, position and maximized state of the profile window. The saved text is
     /// FormSizeSaverSettings.ToString(), kept by the caller through the getter and setter.
     /// </summary>
-    public class FormSizeSaverOknoProfilu
+    public static class FormSizeSaverOknoProfilu
     {
-        private readonly Window window;
-        private readonly Func<string> getSetting;
-        private readonly Action<string> saveSetting;
-
-        private FormSizeSaverOknoProfilu(Window window, Func<string> getSetting, Action<string> saveSetting)
-        {
-            this.window = window;
-            this.getSetting = getSetting;
-            this.saveSetting = saveSetting;
-
-            // Initialized comes at the end of InitializeComponent, so the saved size replaces the
-            // one written in the XAML. The size is saved once, when the window closes.
-            window.Initialized += InitializedHandler;
-            window.Closing += ClosingHandler;
-        }
-
         /// <summary>
-        /// Call before InitializeComponent. With nothing saved yet the window keeps its XAML size.
+        /// Call before InitializeComponent: Initialized comes at its end, so the saved size
+        /// replaces the one written in the XAML; with nothing saved yet the window keeps its XAML
+        /// size. The size is saved once, when the window closes.
         /// </summary>
-        public static FormSizeSaverOknoProfilu RegisterForm(Window window, Func<string> getSetting, Action<string> saveSetting)
+        public static void RegisterForm(Window window, Func<string> getSetting, Action<string> saveSetting)
         {
-            return new FormSizeSaverOknoProfilu(window, getSetting, saveSetting);
-        }
-
-        private void InitializedHandler(object sender, EventArgs e)
-        {
-            FormSizeSaverSettings settings = FormSizeSaverSettings.FromString(getSetting());
-            if (settings.Height > 0 && settings.Width > 0)
+            window.Initialized += (sender, e) =>
             {
-                window.WindowStartupLocation = WindowStartupLocation.Manual;
-                window.Height = settings.Height;
-                window.Width = settings.Width;
-                window.Top = settings.YLoc;
-                window.Left = settings.XLoc;
-            }
-            if (settings.Maximized)
+                FormSizeSaverSettings settings = FormSizeSaverSettings.FromString(getSetting());
+                if (settings.Height > 0 && settings.Width > 0)
+                {
+                    window.WindowStartupLocation = WindowStartupLocation.Manual;
+                    window.Height = settings.Height;
+                    window.Width = settings.Width;
+                    window.Top = settings.YLoc;
+                    window.Left = settings.XLoc;
+                }
+                if (settings.Maximized)
+                {
+                    window.WindowState = WindowState.Maximized;
+                }
+            };
+            window.Closing += (sender, e) =>
             {
-                window.WindowState = WindowState.Maximized;
-            }
-        }
-
-        private void ClosingHandler(object sender, System.ComponentModel.CancelEventArgs e)
-        {
-            // A maximized or minimized window keeps its normal bounds in RestoreBounds.
-            Rect r = window.WindowState == WindowState.Normal ? new Rect(window.Left, window.Top, window.Width, window.Height) : window.RestoreBounds;
-            saveSetting(new FormSizeSaverSettings { Height = r.Height, Width = r.Width, YLoc = r.Top, XLoc = r.Left, Maximized = window.WindowState == WindowState.Maximized }.ToString());
+                // A maximized or minimized window keeps its normal bounds in RestoreBounds.
+                Rect r = window.WindowState == WindowState.Normal ? new Rect(window.Left, window.Top, window.Width, window.Height) : window.RestoreBounds;
+                saveSetting(new FormSizeSaverSettings { Height = r.Height, Width = r.Width, YLoc = r.Top, XLoc = r.Left, Maximized = window.WindowState == WindowState.Maximized }.ToString());
+            };
         }
     }
 }
