@@ -171,9 +171,7 @@ namespace i_ZamDD_WPF.UserControls
         public ctrl_WyborDaty() {
             InitializeComponent();
             
-            // Uses the same position-based mapping as the other constructor. This list also holds
-            // "dowolny dzień", so "dowolny okres" sits at position 14 here (case 15) but at
-            // position 13 there (case 14).
+            // This list also holds "dowolny dzień"; UstawDaty picks the case by each item's ID.
             this.radComboWyborDaty.Items.Add(new MyComboBoxList() { ID = 1, Name = "bieżący dzień" });
             this.radComboWyborDaty.Items.Add(new MyComboBoxList() { ID = 2, Name = "bieżący tydzień" });
             this.radComboWyborDaty.Items.Add(new MyComboBoxList() { ID = 3, Name = "bieżący miesiąc" });
@@ -218,11 +216,11 @@ namespace i_ZamDD_WPF.UserControls
         /// <summary>
         /// Each case fills the pickers from the local clock for display and writes Warunek against
         /// GETDATE(). The period itself is therefore decided by the database server's clock.
-        /// SelectedIndex -1 gives 0 and matches no case.
+        /// The case is the selected item's ID; no selection gives 0 and matches no case.
         /// </summary>
         private void UstawDaty()
         {
-            int iIndex = this.radComboWyborDaty.SelectedIndex + 1;
+            int iIndex = (this.radComboWyborDaty.SelectedItem as MyComboBoxList)?.ID ?? 0;
 
             switch (iIndex)
             {

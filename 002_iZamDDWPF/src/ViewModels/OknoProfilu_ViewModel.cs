@@ -474,7 +474,9 @@ namespace i_ZamDD_WPF.ViewModels
 
             // Assigning WybranyWiersz runs RadGridViewSelecitonChanged, which disables both
             // containers and the Save and Cancel buttons. The enabling below must therefore come
-            // after this assignment, or the editor would open locked.
+            // after this assignment, or the editor would open locked. The add flag is cleared first,
+            // because the editor built there reads it.
+            CzyDodawanieKolumny = false;
             WybranyWiersz = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania));
             RadGVKolumnyIsEnabled = false;
 
@@ -490,7 +492,6 @@ namespace i_ZamDD_WPF.ViewModels
 
                 TypEnabled = false;
 
-                CzyDodawanieKolumny = false;
                 __i_ZamDD_Zapytanie oldRow = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania));
 
                 // The name box stays locked when Typ is "S", or the column is named "Check" or

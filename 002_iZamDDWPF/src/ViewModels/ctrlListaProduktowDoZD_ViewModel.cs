@@ -321,12 +321,13 @@ namespace i_ZamDD_WPF.ViewModels
             try
             {
 
-                // One instance is reused. FromJson reloads it for each column before ToSQL.
-                ctrlMiaraDokumenty item = new ctrlMiaraDokumenty();
-                item.Ustaw(CS);
+                // Each column gets its own instance, so no selection of an earlier column is left
+                // in the one FromJson fills.
                 var items_ = zapytania.Where(z => z._Typ == 1 && (z._Aktywne == true)).ToList();
                 items_.ForEach(z =>
                 {
+                    ctrlMiaraDokumenty item = new ctrlMiaraDokumenty();
+                    item.Ustaw(CS);
                     item.FromJson(z._Kryteria);
                     ret.Add(item.ToSQL() + ") AS [" + z._Nazwa + "]");
                 });

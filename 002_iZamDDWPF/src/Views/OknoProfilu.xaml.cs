@@ -402,6 +402,7 @@ namespace i_ZamDD_WPF.Views
             // The empty entry is always appended last. Code that picks "no format" relies on it
             // being the final item.
             vm.FormatList.Add(new MyComboBoxList { Name = Format.Empty.Display, Val = Format.Empty.Val });
+            radDDLFormatowanie.ItemsSource = vm.FormatList;
             vm.FormatowanieSelectedIndex = 0;
 
             // ustawiamy wyrownanie + dajemy sobie pole puste
@@ -412,6 +413,7 @@ namespace i_ZamDD_WPF.Views
             }));
             // The alignment list also gets the empty format entry as its last item.
             vm.WyrownanieList.Add(new MyComboBoxList { Name = Format.Empty.Display, Val = Format.Empty.Val });
+            radDDLWyrownanie.ItemsSource = vm.WyrownanieList;
             vm.WyrownanieSelectedIndex = 0;
         }
 
@@ -1107,11 +1109,11 @@ namespace i_ZamDD_WPF.Views
                 vm.ZapiszProfilisEnabled = true;
                 foreach (__i_ZamDD_Zapytanie item in vm.RadGVKolumny)
                 {
-                    if (vm.WybranyWiersz._NazwaWyswietlana == item._NazwaWyswietlana)
+                    if (item != vm.WybranyWiersz && vm.WybranyWiersz._NazwaWyswietlana == item._NazwaWyswietlana)
                     {
-                        // This runs after a cell edit ends. If any row in the collection has the
-                        // same display name as the selected row, the display name is set back to
-                        // e.OldData. The empty catch swallows errors from a null selection or a
+                        // This runs after a cell edit ends. If any other row in the collection has
+                        // the same display name as the selected row, the display name is set back
+                        // to e.OldData. The empty catch swallows errors from a null selection or a
                         // null OldData.
                         vm.WybranyWiersz._NazwaWyswietlana = e.OldData.ToString();
                     }
