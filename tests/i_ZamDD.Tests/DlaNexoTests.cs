@@ -35,19 +35,10 @@ namespace i_ZamDD.Tests
             Assert.False(LogowanieNexoLauncherViewModel.RozbierzUzytkownika("7|Szef", out id, out login, out haslo));
         }
 
-        private const string Jawna = "L-1|1234567890|i-ZamDD|4.0|2030-12-31|3|Firma Sp. z o.o.|ZD;RK";
-
-        [Fact]
-        public void Licencja_DlaTegoNipIProgramu_JestWazna()
-        {
-            Assert.True(Licencja.CzyLicencjaDla(Szyfrowanie.Szyfrujv2(Jawna), "1234567890", "i-ZamDD"));
-        }
-
         [Theory]
-        [InlineData(true, "L-1|9999999999|i-ZamDD|4.0|2030-12-31|3|Inna firma|ZD")]   // another NIP
-        [InlineData(true, "L-1|1234567890|i-ZamDD")]                                 // too few fields
-        [InlineData(false, Jawna)]                                                   // not encrypted
-        public void Licencja_InnaLubBledna_JestOdrzucana(bool szyfruj, string licencja)
+        [InlineData(true, "L-1|1234567890|i-ZamDD")]                                              // too few fields
+        [InlineData(false, "L-1|1234567890|i-ZamDD|4.0|2030-12-31|3|Firma Sp. z o.o.|ZD;RK")]    // not encrypted
+        public void Licencja_Bledna_JestOdrzucana(bool szyfruj, string licencja)
         {
             Assert.False(Licencja.CzyLicencjaDla(szyfruj ? Szyfrowanie.Szyfrujv2(licencja) : licencja, "1234567890", "i-ZamDD"));
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using Pomocne;
 
 namespace DlaNexo_WPF
@@ -57,7 +58,7 @@ namespace DlaNexo_WPF
                             return false;
 
                         _Licencja = Convert.ToString(dr["Licencja"]);
-                        DataWaznosci = Convert.ToDateTime(dr["DataWaznosci"]);
+                        DataWaznosci = DateTime.Parse(Szyfrowanie.Deszyfrujv2(_Licencja).Split('|')[4], CultureInfo.InvariantCulture);
                         CzyDemo = Convert.ToBoolean(dr["CzyDemo"]);
                         NrLicencji = Convert.ToString(dr["NrLicencji"]);
                         Dystrybutor = Convert.ToString(dr["Dystrybutor"]);
@@ -102,7 +103,8 @@ namespace DlaNexo_WPF
         /// True when the stored licence is a cipher text of Szyfrowanie whose plain text is a
         /// licence for this NIP and program: '|'-separated fields "NrLicencji|NIP|Program|Wersja|
         /// DataWaznosci|IleStanowisk|Klient|Obszary" (the areas separated by ';'). A plain text, a
-        /// shorter text, an empty NIP or another NIP or program is refused.
+        /// shorter text, an empty NIP, another NIP or program, or no validity date is refused. The
+        /// validity date the callers check is the licence's own, not the table's copy.
         /// </summary>
         public static bool CzyLicencjaDla(string sLicencja, string sNIP, string sProgram)
         {
@@ -110,7 +112,9 @@ namespace DlaNexo_WPF
             if (string.IsNullOrEmpty(sJawna) || sJawna == sLicencja || string.IsNullOrEmpty(sNIP))
                 return false;
             string[] pola = sJawna.Split('|');
-            return pola.Length >= 8 && pola[1] == sNIP && pola[2] == sProgram;
+            DateTime dataWaznosci;
+            return pola.Length >= 8 && pola[1] == sNIP && pola[2] == sProgram
+                && DateTime.TryParse(pola[4], CultureInfo.InvariantCulture, DateTimeStyles.None, out dataWaznosci);
         }
     }
 }

@@ -53,9 +53,6 @@ namespace DlaNexo_WPF.Views
             if (!ctrlPolaczenie.Zatwierdz())
                 return;
 
-            Settings.Default.OstatniePolaczenie = Get_Conn;
-            Settings.Default.OstatniUzytkownik = Get_User;
-            Settings.Default.Save();
             DialogRes = true;
             DialogResult = true;
         }

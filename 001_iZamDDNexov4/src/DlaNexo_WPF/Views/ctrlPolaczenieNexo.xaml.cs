@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
+using DlaNexo_WPF.Properties;
 using DlaNexo_WPF.ViewModels;
 using Pomocne;
 
@@ -92,7 +93,8 @@ namespace DlaNexo_WPF.Views
 
         /// <summary>
         /// Accepts the fields when an operator of the database now in the fields is chosen: sets
-        /// Polaczenie, Uzytkownik and SharedIdUsera (the operator's Osoba_Id).
+        /// Polaczenie, Uzytkownik and SharedIdUsera (the operator's Osoba_Id), and keeps both,
+        /// encrypted, for the next sign-in.
         /// </summary>
         public bool Zatwierdz()
         {
@@ -108,6 +110,9 @@ namespace DlaNexo_WPF.Views
             Polaczenie = polaczenie;
             Uzytkownik = LogowanieNexoLauncherViewModel.ZbudujUzytkownika(idOperatora.Value, Convert.ToString(wiersz["Login"]), pbHasloOperatora.Password);
             LogowanieNexoLauncherViewModel.SharedIdUsera = wiersz["Osoba_Id"] == DBNull.Value ? (int?)null : Convert.ToInt32(wiersz["Osoba_Id"]);
+            Settings.Default.OstatniePolaczenie = Szyfrowanie.Szyfrujv2(Polaczenie);
+            Settings.Default.OstatniUzytkownik = Szyfrowanie.Szyfrujv2(Uzytkownik);
+            Settings.Default.Save();
             return true;
         }
     }

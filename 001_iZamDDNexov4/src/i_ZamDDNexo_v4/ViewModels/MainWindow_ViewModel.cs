@@ -1093,6 +1093,8 @@ namespace i_ZamDDNexo_v4.ViewModels
 
                     radMenuDodajNowyEnabled = false;
                 }
+                // The constructor showed the status before the licence was read.
+                lblMenuStatus = StatusLicencji;
 			}
 			catch
 			{
