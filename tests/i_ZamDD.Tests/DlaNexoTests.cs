@@ -35,6 +35,15 @@ namespace i_ZamDD.Tests
             Assert.False(LogowanieNexoLauncherViewModel.RozbierzUzytkownika("7|Szef", out id, out login, out haslo));
         }
 
+        [Fact]
+        public void Licencja_BazaNiedostepna_NieMaLicencji()
+        {
+            // Nothing listens on port 1 of this machine: the read fails as with no database.
+            var licencja = new Licencja("1234567890", "i-ZamDD", "4.0");
+
+            Assert.False(licencja.WczytajDaneLicencjiDB("Data Source=localhost,1;Initial Catalog=Nexo;User ID=sa;Password=x;Connect Timeout=2", UseAccessChecker: true));
+        }
+
         [Theory]
         [InlineData(true, "L-1|1234567890|i-ZamDD")]                                              // too few fields
         [InlineData(false, "L-1|1234567890|i-ZamDD|4.0|2030-12-31|3|Firma Sp. z o.o.|ZD;RK")]    // not encrypted
