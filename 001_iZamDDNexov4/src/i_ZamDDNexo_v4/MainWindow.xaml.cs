@@ -149,12 +149,11 @@ namespace i_ZamDDNexo_v4
                             sConnStr = Pomocne.Szyfrowanie.Deszyfrujv2(log.Get_Conn);
                             Settings.Default.Save();
 
-                            string[] parm_conn = Pomocne.Szyfrowanie.Deszyfrujv2(log.Get_Conn).Split(';');
-                            // The status needs at least two ';' parts and two '|' parts. If there
-                            // are fewer, the exception goes to the outer catch and the alert.
+                            // The status needs a connection string and two '|' parts. If either is
+                            // wrong, the exception goes to the outer catch and the alert.
                             string[] parm_user = Pomocne.Szyfrowanie.Deszyfrujv2(log.Get_User).Split('|');
 
-                            status = "Połączono do bazy: " + parm_conn[1].Split('=')[1] + " | Zalogowano użytkownika: " + parm_user[1];
+                            status = "Połączono do bazy: " + new SqlConnectionStringBuilder(sConnStr).InitialCatalog + " | Zalogowano użytkownika: " + parm_user[1];
                         }
                     }
                 }));

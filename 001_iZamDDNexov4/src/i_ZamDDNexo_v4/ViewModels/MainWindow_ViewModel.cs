@@ -47,6 +47,7 @@ namespace i_ZamDDNexo_v4.ViewModels
         private bool status = false;
         public bool PierwszeLadowanie = true;
         private RadTabControl radTabControl;
+        private string ustawionePolaczenie;                     // polaczenie i uzytkownik, dla ktorych ustawiono zakladki
         private List<RadTabItem> _radTabControlItemsSource;
 
 
@@ -329,8 +330,8 @@ namespace i_ZamDDNexo_v4.ViewModels
                 int index = sszyfr.IndexOf("|");
                 int idWlasciciela = Convert.ToInt32(sszyfr.Substring(0, index));
 
-                // Loads profiles flagged CzyPrywatne=1 plus those owned by the current user. Every
-                // column read by name below must stay in this list, or the row indexer throws at
+                // Loads the public profiles (CzyPrywatne=0) plus those owned by the current user.
+                // Every column read by name below must stay in this list, or the row indexer throws at
                 // runtime. idWlasciciela is an int, so only a number is interpolated.
                 string zapytanie = $"SELECT \r\n                                   [id_profilu]\r\n                                  ,[Nazwa]\r\n                                  ,[id_wlasciciela]\r\n                                  ,[ZD_DomyslnyKontrahent]" +
                                                 $"\r\n                                  ,[ZD_DomyslnyMagazynID]\r\n                                  ,[ZD_DomyslnaCena]\r\n                                  ,[ZD_PokazywacZD]" +
@@ -338,7 +339,7 @@ namespace i_ZamDDNexo_v4.ViewModels
                                                 $"\r\n                                  ,[Filtr_Flagi]\r\n                                  ,[Filtr_Dostawcy]\r\n                                  ,[Filtr_Producenci]" +
                                                 $"\r\n                                  ,[Filtr_Magazyny]\r\n                                  ,[Grid_Ustawienia]" +
                                                 $"\r\n                                  ,[Zapytania]\r\n                             FROM [dbo].[__i-ZamDD_Profile]" +
-                                                $"\r\n                             WHERE CzyPrywatne=1 or id_wlasciciela ={idWlasciciela}";
+                                                $"\r\n                             WHERE CzyPrywatne=0 or id_wlasciciela ={idWlasciciela}";
                 DataTable dataTable = ZamDDPomocne.DajProfil(sConStr, zapytanie);
 
                 // One tab per row, in the order the query returns them. No ORDER BY is given, so
@@ -381,7 +382,8 @@ namespace i_ZamDDNexo_v4.ViewModels
                     //serializacja zapytan
                     List<__i_ZamDD_Zapytanie> zap = new List<__i_ZamDD_Zapytanie>();
                     // The same deserialized list is passed to the header control and stored in
-                    // ProfileZD, so both hold one object.
+                    // ProfileZD, so both hold one object; the header hands the profile window a
+                    // copy, so a column edit that is not saved stays out of the tab.
                     zap = JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(dataTable.Rows[i]["Zapytania"].ToString());
 
                     hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.zapytania, zap);
@@ -483,7 +485,8 @@ namespace i_ZamDDNexo_v4.ViewModels
         /// 'NIE' when action is needed and '' otherwise, so a non-empty result means "run the
         /// scripts". The guarded blocks run only when their table is missing. The unguarded scripts
         /// run every time and must be safe to repeat. Any exception skips all the remaining
-        /// scripts, and the constructor carries on.
+        /// scripts, and the constructor carries on. It notes the connection and user it ran for, so
+        /// UstawZakladki does not set them up again.
         /// </summary>
         private void ZakladanieTabeliPomocniczych()
         {
@@ -491,6 +494,7 @@ namespace i_ZamDDNexo_v4.ViewModels
             {
                 var instaler = new Instalator();
                 var sPolaczenie = this.sConStr;
+                ustawionePolaczenie = this.sConStr + this.sUser;
                 using (var cnSQL = new SqlConnection(sPolaczenie))
                 {
                     cnSQL.Open();
@@ -557,8 +561,27 @@ namespace i_ZamDDNexo_v4.ViewModels
             }
         }
 
+        /// <summary>
+        /// Sets the window up for a new connection: ends the engine session, drops the old
+        /// licence and tabs, installs the helper objects and reads the licence, which rebuilds the
+        /// tabs or locks them. For the connection and user already set up it does nothing, so the
+        /// constructor's call and the CzyJestLicencja setter's (from SprawdzLicencje) end here.
+        /// </summary>
         public void UstawZakladki()
         {
+            if (sConStr + sUser == ustawionePolaczenie)
+                return;
+            ustawionePolaczenie = sConStr + sUser;
+            PrzyciskPolacz = "Połącz";
+            NexoHelperClass.Core.NexoHelperClass.ZakonczSfere();
+            RadTabControlEnabled = false;
+            lblStatus = "Brak połączenia z bazą SQL !";
+            CzyJestLicencja = false;
+            radMenuDodajNowyEnabled = false;
+            ProfileZD = new List<Profil>();
+            radTabControl.Items.Clear();
+            ZakladanieTabeliPomocniczych();
+            SprawdzLicencje();
         }
 
         /// <summary>
@@ -661,11 +684,10 @@ namespace i_ZamDDNexo_v4.ViewModels
 
                     if (NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona())
                     {
-                        // Only when the engine runs, the status line is rebuilt from the second
-                        // connection-string segment and the second field of the decrypted user.
-                        string[] stringConnString = sConStr.Split(';');
+                        // Only when the engine runs, the status line is rebuilt from the
+                        // connection's database and the second field of the decrypted user.
                         string[] stringTabUser = Szyfrowanie.Deszyfrujv2(sUser).Split('|');
-                        lblStatus = "Połączono do bazy: " + stringConnString[1].Split('=')[1] + " | Zalogowano użytkownika: " + stringTabUser[1];
+                        lblStatus = "Połączono do bazy: " + new SqlConnectionStringBuilder(sConStr).InitialCatalog + " | Zalogowano użytkownika: " + stringTabUser[1];
                     }
                 }
                 else

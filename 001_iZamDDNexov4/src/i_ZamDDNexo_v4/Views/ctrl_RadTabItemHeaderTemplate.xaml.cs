@@ -207,8 +207,10 @@ namespace i_ZamDDNexo_v4.Views
                 // too.
                 if (ID_USER == IdWlasciciela)
                 {
-                    // IdProfilu is passed twice, as id_profilu and as the last argument.
-                    OknoProfilu onp = new OknoProfilu(ConnStr, nazwa, czy_publiczne, ID_USER, id_profilu, CzyDemo, Zapytania,
+                    // IdProfilu is passed twice, as id_profilu and as the last argument. The
+                    // window edits its columns in place, so it gets a copy of the tab's list.
+                    OknoProfilu onp = new OknoProfilu(ConnStr, nazwa, czy_publiczne, ID_USER, id_profilu, CzyDemo,
+                        JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(JsonConvert.SerializeObject(Zapytania)),
                         grupy, cechy, flagi, dostawcy, producenci, magazyny, IdProfilu);
 
                     onp.Owner = (ContentControl)Application.Current.MainWindow;
