@@ -50,8 +50,7 @@ namespace i_ZamDD_WPF.UserControls
             InitializeComponent();
 
             this.radComboWyborDaty.DisplayMemberPath = "Name";
-            // UstawDaty picks a preset by list position plus one, not by ID. Adding or reordering
-            // entries changes which case runs.
+            // UstawDaty picks the case by each item's ID.
             this.radComboWyborDaty.Items.Add(new MyComboBoxList() { ID = 1, Name = "bieżący dzień" });
             this.radComboWyborDaty.Items.Add(new MyComboBoxList() { ID = 2, Name = "bieżący tydzień" });
             this.radComboWyborDaty.Items.Add(new MyComboBoxList() { ID = 3, Name = "bieżący miesiąc" });
@@ -190,9 +189,9 @@ namespace i_ZamDD_WPF.UserControls
 
         }
         /// <summary>
-        /// Builds an inclusive BETWEEN from both pickers, e.g. "AND col BETWEEN
-        /// convert(date,'2024-03-01') AND convert(date,'2024-03-31') ". The yyyy-MM-dd text
-        /// converts to date the same way under any SQL Server language setting.
+        /// Builds a range from both pickers that takes the last day whole, e.g. "AND col >=
+        /// convert(date,'2024-03-01') AND col < DATEADD(DAY, 1, convert(date,'2024-03-31')) ". The
+        /// yyyy-MM-dd text converts to date the same way under any SQL Server language setting.
         /// </summary>
         internal void UstawWarunek()
         {
@@ -202,7 +201,7 @@ namespace i_ZamDD_WPF.UserControls
             if (this.radDataOd.SelectedValue > DateTime.MinValue && this.radDataDo.SelectedValue > DateTime.MinValue)
             {
 
-                warunek.Append(string.Format("{0} {1} BETWEEN  convert(date,'{2:yyyy-MM-dd}') AND convert(date,'{3:yyyy-MM-dd}') ", "AND" , Zapytanie, this.radDataOd.SelectedValue, this.radDataDo.SelectedValue));
+                warunek.Append(string.Format("{0} {1} >= convert(date,'{2:yyyy-MM-dd}') AND {1} < DATEADD(DAY, 1, convert(date,'{3:yyyy-MM-dd}')) ", "AND" , Zapytanie, this.radDataOd.SelectedValue, this.radDataDo.SelectedValue));
 
                 Warunek = warunek.ToString();
             }
@@ -248,10 +247,9 @@ namespace i_ZamDD_WPF.UserControls
                         DateTime sundayOfWeek = mondayOfWeek.AddDays(6);
                         this.radDataOd.SelectedValue = mondayOfWeek;
                         this.radDataDo.SelectedValue = sundayOfWeek;
-                        // DATEPART(wk) follows the server's DATEFIRST setting. Which days count as
-                        // this week is decided there, not by the Monday–Sunday range in the
-                        // pickers.
-                        Warunek = string.Format("{0}  DATEPART(wk, {1}) = DATEPART(wk, GETDATE()) AND YEAR({1}) = YEAR(GETDATE())",
+                        // Day 0 (1900-01-01) is a Monday, so whole days from it divided by 7 number
+                        // the Monday–Sunday weeks the pickers show, whatever the server's DATEFIRST.
+                        Warunek = string.Format("{0}  DATEDIFF(DAY, 0, {1})/7 = DATEDIFF(DAY, 0, GETDATE())/7",
                               "AND ",
                               Zapytanie);
                     }
@@ -296,7 +294,7 @@ namespace i_ZamDD_WPF.UserControls
                         int year = date.Year - 1;
 
                         DateTime firstDayOfThisCalendarYear = new DateTime(date.Year, 1, 1);
-                        DateTime lastDayOfThisCalendarYear = firstDayOfThisCalendarYear.AddYears(1);
+                        DateTime lastDayOfThisCalendarYear = firstDayOfThisCalendarYear.AddYears(1).AddDays(-1);
 
                         this.radDataOd.SelectedValue = firstDayOfThisCalendarYear;
                         this.radDataDo.SelectedValue = lastDayOfThisCalendarYear;
@@ -327,7 +325,7 @@ namespace i_ZamDD_WPF.UserControls
                         var lastDayOfMonth = firstDayOfMonth.AddMonths(2).AddDays(-1);
                         this.radDataOd.SelectedValue = firstDayOfMonth;
                         this.radDataDo.SelectedValue = lastDayOfMonth;
-                        Warunek = string.Format("{0} (MONTH({1}) BETWEEN MONTH(DATEADD(month, -1, GETDATE())) AND MONTH(GETDATE()) AND YEAR({1}) = YEAR(GETDATE()))",
+                        Warunek = string.Format("{0} DATEDIFF(MONTH, {1}, GETDATE()) BETWEEN 0 AND 1",
                             "AND ",
                             Zapytanie);
                     }
@@ -363,7 +361,7 @@ namespace i_ZamDD_WPF.UserControls
                         DateTime date = DateTime.Now.Date;
                         DateTime minus1 = DateTime.Now.Date.AddYears(-1);
                         DateTime firstDayOfCalendarYear = new DateTime(minus1.Year, 1, 1);
-                        DateTime lastDayOfCalendarYear = firstDayOfCalendarYear.AddYears(1);
+                        DateTime lastDayOfCalendarYear = firstDayOfCalendarYear.AddYears(1).AddDays(-1);
 
                         this.radDataOd.SelectedValue = firstDayOfCalendarYear;
                         this.radDataDo.SelectedValue = lastDayOfCalendarYear;
@@ -381,7 +379,7 @@ namespace i_ZamDD_WPF.UserControls
 
                         this.radDataOd.SelectedValue = minus;
                         this.radDataDo.SelectedValue = plus;
-                        Warunek = string.Format("{0} (DATEDIFF(MONTH, {1}, getdate())>=-7 OR DATEDIFF(DAY,{1}, getdate())=0)",
+                        Warunek = string.Format("{0} DATEDIFF(DAY, {1}, getdate()) BETWEEN 0 AND 6",
                             "AND ",
                             Zapytanie);
                     }
@@ -394,7 +392,7 @@ namespace i_ZamDD_WPF.UserControls
 
                         this.radDataOd.SelectedValue = minus;
                         this.radDataDo.SelectedValue = plus;
-                        Warunek = string.Format("{0}  (DATEDIFF(MONTH, {1}, getdate())>=-30 OR DATEDIFF(DAY, {1}, getdate())=0)", "AND ",
+                        Warunek = string.Format("{0}  DATEDIFF(DAY, {1}, getdate()) BETWEEN 0 AND 30", "AND ",
                             Zapytanie);
                     }
                     break;
@@ -406,7 +404,7 @@ namespace i_ZamDD_WPF.UserControls
 
                         this.radDataOd.SelectedValue = minus;
                         this.radDataDo.SelectedValue = plus;
-                        Warunek = string.Format("{0} (DATEDIFF(MONTH, {1}, getdate())>=-60 OR DATEDIFF(DAY, {1}, getdate())=0)",
+                        Warunek = string.Format("{0} DATEDIFF(DAY, {1}, getdate()) BETWEEN 0 AND 60",
                             "AND ",
                             Zapytanie);
                     }
@@ -419,7 +417,7 @@ namespace i_ZamDD_WPF.UserControls
 
                         this.radDataOd.SelectedValue = minus;
                         this.radDataDo.SelectedValue = plus;
-                        Warunek = string.Format("{0}  (DATEDIFF(MONTH, {1}, getdate())>=-90 OR DATEDIFF(DAY, {1}, getdate())=0)",
+                        Warunek = string.Format("{0}  DATEDIFF(DAY, {1}, getdate()) BETWEEN 0 AND 90",
                             "AND ",
                             Zapytanie);
                     }

@@ -517,7 +517,10 @@ namespace i_ZamDD_WPF.Views
                                 Kontener.Children.Add(Dokumenty);
                                 Dokumenty.Ustaw(sConStr);
 
-                                Dokumenty.WybierzFiltry(vm.WybranyWiersz);
+                                // A column being added starts with no filters, as with the
+                                // expression below: WybranyWiersz still holds the last selected one.
+                                if (vm.CzyDodawanieKolumny == false)
+                                    Dokumenty.WybierzFiltry(vm.WybranyWiersz);
 
                                 vm.ToJsonMiaraDokDelegate = Dokumenty.ToJson;
                                 break;
@@ -534,7 +537,7 @@ namespace i_ZamDD_WPF.Views
                             case "Miara stanu magazynowego":
                                 i_ZamDD_WPF.UserControls.ctrlMiaraMagazyn Magazyn = new UserControls.ctrlMiaraMagazyn();
                                 Magazyn.Ustaw(sConStr);
-                                
+                                if (vm.CzyDodawanieKolumny == false)
                                     Magazyn.WybierzMagazyny(vm.WybranyWiersz);
                                 
                                 vm.ToJsonMiaraMagDelegate = Magazyn.ToJson;
@@ -575,6 +578,7 @@ namespace i_ZamDD_WPF.Views
                 // The list is cleared and rebuilt by OdswierzKolumny, which brings back the ID 0
                 // type removed while a column was being added.
                 vm.CzyMoznaZapisac = false;
+                vm.CzyEdycja = false;
                 vm.TypList.Clear();
                 EdytowanyWiersz = null;
                 vm.IsColumnsGridEnabled = true;
