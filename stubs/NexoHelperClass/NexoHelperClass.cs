@@ -1,6 +1,6 @@
 // Stand-in for the InsERT nexo engine (Sfera) and its helper, which can't be had here. It keeps
-// the session state (engine started, server and database, operator signed in) and the ZD
-// documents it was asked for; it opens no SQL connection and checks no password.
+// the session state (engine started, operator signed in) and the ZD documents it was asked for,
+// to number them; it opens no SQL connection and checks no password.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,8 +35,6 @@ namespace NexoHelperClass.Core
         private static readonly object blokada = new object();
         private static readonly List<DokumentZD> dokumenty = new List<DokumentZD>();
         private static bool uruchomiona;
-        private static string serwer;
-        private static string baza;
         private static string zalogowanyOperator;
 
         public static bool CzySferaUruchomiona()
@@ -52,19 +50,26 @@ namespace NexoHelperClass.Core
         {
             lock (blokada)
             {
-                NexoHelperClass.serwer = serwer;
-                NexoHelperClass.baza = baza;
                 zalogowanyOperator = null;
                 uruchomiona = true;
             }
         }
 
+        /// <summary>
+        /// Signs the operator in. An operator with no login can't sign in: the sign-in fails and
+        /// the engine session ends, as no work can be done in it.
+        /// </summary>
         public static void ZalogujOperatoraSfery(string login, string haslo)
         {
             lock (blokada)
             {
                 if (!uruchomiona)
                     throw new InvalidOperationException("Sfera nie jest uruchomiona.");
+                if (string.IsNullOrEmpty(login))
+                {
+                    uruchomiona = false;
+                    throw new InvalidOperationException("Nie znaleziono operatora Sfery.");
+                }
                 zalogowanyOperator = login;
             }
         }
@@ -98,20 +103,6 @@ namespace NexoHelperClass.Core
                 var dokument = new DokumentZD { Sygnatura = "ZD " + numer + rok, IdKontrahenta = idKontrahenta, IdMagazynu = idMagazynu, Pozycje = lista };
                 dokumenty.Add(dokument);
                 return dokument;
-            }
-        }
-
-        /// <summary>
-        /// The documents made in this run, in the order they were made.
-        /// </summary>
-        public static IReadOnlyList<DokumentZD> UtworzoneDokumenty
-        {
-            get
-            {
-                lock (blokada)
-                {
-                    return dokumenty.ToList().AsReadOnly();
-                }
             }
         }
     }

@@ -15,13 +15,11 @@ namespace Telerik.Windows.Controls
 {
     public enum AutoCompleteSelectionMode
     {
-        Single,
         Multiple
     }
 
     public enum TextSearchMode
     {
-        StartsWith,
         Contains
     }
 
@@ -29,22 +27,16 @@ namespace Telerik.Windows.Controls
     public class FilteringBehavior
     {
         /// <summary>
-        /// Items whose text (the value at textSearchPath, or the item itself) starts with or
-        /// contains searchText, ignoring case, in their order, leaving out escapedItems. Empty text
-        /// matches nothing.
+        /// Items whose text (the value at textSearchPath, or the item itself) contains searchText,
+        /// ignoring case, in their order, leaving out escapedItems. Empty text matches nothing.
         /// </summary>
         public virtual IEnumerable<object> FindMatchingItems(string searchText, IList items, IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode)
         {
             if (string.IsNullOrEmpty(searchText))
                 return Enumerable.Empty<object>();
             CompareInfo porownanie = CultureInfo.CurrentCulture.CompareInfo;
-            return items.OfType<object>().Where(x => !escapedItems.Contains(x)).Where(x =>
-            {
-                string tekst = Tekst(x, textSearchPath);
-                return textSearchMode == TextSearchMode.Contains
-                    ? porownanie.IndexOf(tekst, searchText, CompareOptions.IgnoreCase) >= 0
-                    : porownanie.IsPrefix(tekst, searchText, CompareOptions.IgnoreCase);
-            });
+            return items.OfType<object>().Where(x => !escapedItems.Contains(x))
+                .Where(x => porownanie.IndexOf(Tekst(x, textSearchPath), searchText, CompareOptions.IgnoreCase) >= 0);
         }
 
         internal static string Tekst(object element, string sciezka)
@@ -59,10 +51,10 @@ namespace Telerik.Windows.Controls
 
     /// <summary>
     /// Text box that offers, in a drop-down, the items of ItemsSource matching the text typed (as
-    /// FilteringBehavior decides); picking one selects it. In Multiple mode every pick is added to
-    /// SelectedItems and shown as a token with a remove button, and setting SelectedItem adds too;
-    /// in Single mode the pick replaces the selection. The selection stays when ItemsSource is
-    /// replaced; setting SelectedItems (null clears) replaces it. Template in Themes/Generic.xaml.
+    /// FilteringBehavior decides); picking one selects it. Every pick is added to SelectedItems
+    /// and shown as a token with a remove button, and setting SelectedItem adds too. The selection
+    /// stays when ItemsSource is replaced; setting SelectedItems (null clears) replaces it.
+    /// Template in Themes/Generic.xaml.
     /// </summary>
     [TemplatePart(Name = "PART_Tekst", Type = typeof(TextBox))]
     [TemplatePart(Name = "PART_Podpowiedzi", Type = typeof(Popup))]
@@ -75,8 +67,6 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register(nameof(SelectionMode), typeof(AutoCompleteSelectionMode), typeof(RadAutoCompleteBox),
             new PropertyMetadata(AutoCompleteSelectionMode.Multiple));
         public static readonly DependencyProperty TextSearchPathProperty = DependencyProperty.Register(nameof(TextSearchPath), typeof(string), typeof(RadAutoCompleteBox));
-        public static readonly DependencyProperty TextSearchModeProperty = DependencyProperty.Register(nameof(TextSearchMode), typeof(TextSearchMode), typeof(RadAutoCompleteBox),
-            new PropertyMetadata(TextSearchMode.Contains));
         public static readonly DependencyProperty FilteringBehaviorProperty = DependencyProperty.Register(nameof(FilteringBehavior), typeof(FilteringBehavior), typeof(RadAutoCompleteBox),
             new PropertyMetadata(new FilteringBehavior()));
         public static readonly RoutedEvent SelectionChangedEvent = Selector.SelectionChangedEvent.AddOwner(typeof(RadAutoCompleteBox));
@@ -111,8 +101,6 @@ namespace Telerik.Windows.Controls
             {
                 List<object> stare = wybrane.ToList();
                 List<object> nowe = value == null ? new List<object>() : value.Cast<object>().ToList();
-                if (SelectionMode == AutoCompleteSelectionMode.Single)
-                    nowe = nowe.Skip(nowe.Count - 1).ToList();
                 wybrane.Clear();
                 nowe.ForEach(wybrane.Add);
                 Zglos(stare.Except(nowe).ToList(), nowe.Except(stare).ToList());
@@ -129,12 +117,6 @@ namespace Telerik.Windows.Controls
         {
             get { return (string)GetValue(TextSearchPathProperty); }
             set { SetValue(TextSearchPathProperty, value); }
-        }
-
-        public TextSearchMode TextSearchMode
-        {
-            get { return (TextSearchMode)GetValue(TextSearchModeProperty); }
-            set { SetValue(TextSearchModeProperty, value); }
         }
 
         public FilteringBehavior FilteringBehavior
@@ -210,8 +192,7 @@ namespace Telerik.Windows.Controls
         {
             if (tekst == null || podpowiedzi == null || lista == null)
                 return;
-            IEnumerable<object> pomijane = SelectionMode == AutoCompleteSelectionMode.Multiple ? wybrane : Enumerable.Empty<object>();
-            List<object> pasujace = FilteringBehavior.FindMatchingItems(tekst.Text, Items.Cast<object>().ToList(), pomijane, TextSearchPath ?? DisplayMemberPath, TextSearchMode).ToList();
+            List<object> pasujace = FilteringBehavior.FindMatchingItems(tekst.Text, Items.Cast<object>().ToList(), wybrane, TextSearchPath ?? DisplayMemberPath, TextSearchMode.Contains).ToList();
             lista.ItemsSource = pasujace;
             podpowiedzi.IsOpen = pasujace.Count > 0 && tekst.IsKeyboardFocusWithin;
         }
@@ -224,20 +205,16 @@ namespace Telerik.Windows.Controls
                 SelectedItem = element;
             tekst.Focus();
             tekst.Text = "";
-            if (SelectionMode == AutoCompleteSelectionMode.Single)
-                podpowiedzi.IsOpen = false;
         }
 
-        /// <summary>In Multiple mode adds the item (null adds nothing); in Single mode replaces the selection.</summary>
+        /// <summary>Adds the item to the selection (null adds nothing).</summary>
         private void Wybrano(object element)
         {
             if (synchronizacja)
                 return;
-            List<object> usuniete = SelectionMode == AutoCompleteSelectionMode.Single ? wybrane.Where(x => !Equals(x, element)).ToList() : new List<object>();
             List<object> dodane = element != null && !wybrane.Contains(element) ? new List<object> { element } : new List<object>();
-            usuniete.ForEach(x => wybrane.Remove(x));
             dodane.ForEach(wybrane.Add);
-            Zglos(usuniete, dodane);
+            Zglos(new List<object>(), dodane);
         }
 
         private void Usun(object element)

@@ -44,9 +44,12 @@ namespace Telerik.Windows.Controls
         /// <summary>A cell edit was committed to the row's item.</summary>
         public event EventHandler<GridViewCellEditEndedEventArgs> CellEditEnded;
 
-        protected override DependencyObject GetContainerForItemOverride()
+        /// <summary>Focus leaving the grid commits a pending edit, so a button outside it sees the value.</summary>
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
         {
-            return new GridViewRowItem();
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if (!(bool)e.NewValue)
+                CommitEdit(DataGridEditingUnit.Row, true);
         }
 
         protected override void OnAutoGeneratingColumn(DataGridAutoGeneratingColumnEventArgs e)

@@ -58,8 +58,7 @@ namespace Telerik.Windows.Controls
     /// <summary>
     /// Number box on <see cref="TextBox"/>. Text typed is taken on Enter or when focus leaves,
     /// rounded to NumberDecimalDigits and kept within Minimum..Maximum; text that is not a number
-    /// restores the last value, an empty box gives null. Up/Down keys and the mouse wheel add or
-    /// take 1.
+    /// restores the last value, an empty box gives null.
     /// </summary>
     public class RadNumericUpDown : TextBox
     {
@@ -126,13 +125,6 @@ namespace Telerik.Windows.Controls
             Pokaz();
         }
 
-        private void Dodaj(double krok)
-        {
-            Przyjmij();
-            SetCurrentValue(ValueProperty, (Value ?? 0) + krok);
-            SelectAll();
-        }
-
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
         {
             Przyjmij();
@@ -143,22 +135,7 @@ namespace Telerik.Windows.Controls
         {
             if (e.Key == Key.Enter)
                 Przyjmij();
-            else if (e.Key == Key.Up || e.Key == Key.Down)
-            {
-                Dodaj(e.Key == Key.Up ? 1 : -1);
-                e.Handled = true;
-            }
             base.OnPreviewKeyDown(e);
-        }
-
-        protected override void OnMouseWheel(MouseWheelEventArgs e)
-        {
-            if (IsKeyboardFocusWithin && !IsReadOnly)
-            {
-                Dodaj(Math.Sign(e.Delta));
-                e.Handled = true;
-            }
-            base.OnMouseWheel(e);
         }
     }
 

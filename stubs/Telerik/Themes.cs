@@ -73,25 +73,11 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>
-    /// ApplicationTheme colours every open window and each RadWindow made later; the attached
-    /// Theme colours one control and takes precedence over the application theme.
+    /// ApplicationTheme colours every open window and each RadWindow made later.
     /// </summary>
     public static class StyleManager
     {
         private static Theme motyw;
-
-        public static readonly DependencyProperty ThemeProperty = DependencyProperty.RegisterAttached("Theme", typeof(Theme), typeof(StyleManager),
-            new PropertyMetadata(null, (d, e) => Zastosuj(d as Control, (Theme)e.NewValue ?? ApplicationTheme)));
-
-        public static Theme GetTheme(DependencyObject element)
-        {
-            return (Theme)element.GetValue(ThemeProperty);
-        }
-
-        public static void SetTheme(DependencyObject element, Theme value)
-        {
-            element.SetValue(ThemeProperty, value);
-        }
 
         public static Theme ApplicationTheme
         {
@@ -101,8 +87,7 @@ namespace Telerik.Windows.Controls
                 motyw = value;
                 if (Application.Current != null)
                     foreach (Window okno in Application.Current.Windows)
-                        if (GetTheme(okno) == null)
-                            Zastosuj(okno, value);
+                        Zastosuj(okno, value);
             }
         }
 

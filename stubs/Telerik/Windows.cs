@@ -18,8 +18,6 @@ namespace Telerik.Windows.Controls
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(nameof(Header), typeof(object), typeof(RadWindow),
             new PropertyMetadata(null, (d, e) => ((Window)d).Title = Convert.ToString(e.NewValue)));
-        public static readonly DependencyProperty IconTemplateProperty = DependencyProperty.Register(nameof(IconTemplate), typeof(DataTemplate), typeof(RadWindow),
-            new PropertyMetadata(null, (d, e) => ((RadWindow)d).UstawIkone((DataTemplate)e.NewValue)));
 
         private bool? wynik;
         private bool jakoDialog, zamykanie, zamkniete;
@@ -36,12 +34,8 @@ namespace Telerik.Windows.Controls
             set { SetValue(HeaderProperty, value); }
         }
 
-        /// <summary>Icon of the window: an Image at the root of the template gives its Source.</summary>
-        public DataTemplate IconTemplate
-        {
-            get { return (DataTemplate)GetValue(IconTemplateProperty); }
-            set { SetValue(IconTemplateProperty, value); }
-        }
+        /// <summary>Template of the title bar's icon; the stand-in shows the window's Icon.</summary>
+        public DataTemplate IconTemplate { get; set; }
 
         /// <summary>Raised on every close, by the user or by Close, before the window goes.</summary>
         public event EventHandler<WindowPreviewClosedEventArgs> PreviewClosed;
@@ -114,13 +108,6 @@ namespace Telerik.Windows.Controls
         public static void Alert(DialogParameters dialogParameters)
         {
             MessageBox.Show(Convert.ToString(dialogParameters.Content), Convert.ToString(dialogParameters.Header), MessageBoxButton.OK);
-        }
-
-        private void UstawIkone(DataTemplate szablon)
-        {
-            ImageSource ikona = ((szablon == null ? null : szablon.LoadContent()) as System.Windows.Controls.Image)?.Source;
-            if (ikona != null)
-                Icon = ikona;
         }
     }
 
