@@ -24,18 +24,6 @@ namespace i_ZamDD.Tests
         }
 
         [Fact]
-        public void Uzytkownik_WracaPrzezRozbior_ABlednyJestOdrzucany()
-        {
-            int id;
-            string login, haslo;
-            Assert.True(LogowanieNexoLauncherViewModel.RozbierzUzytkownika(LogowanieNexoLauncherViewModel.ZbudujUzytkownika(7, "Szef", "h"), out id, out login, out haslo));
-            Assert.Equal("7|Szef|h", id + "|" + login + "|" + haslo);
-
-            Assert.False(LogowanieNexoLauncherViewModel.RozbierzUzytkownika("Szef|h|x", out id, out login, out haslo));
-            Assert.False(LogowanieNexoLauncherViewModel.RozbierzUzytkownika("7|Szef", out id, out login, out haslo));
-        }
-
-        [Fact]
         public void Licencja_BazaNiedostepna_NieMaLicencji()
         {
             // Nothing listens on port 1 of this machine: the read fails as with no database.

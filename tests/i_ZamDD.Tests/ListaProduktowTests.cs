@@ -1,8 +1,11 @@
 using i_ZamDD_WPF.ViewModels;
 using i_ZamDD_WPF.Wspolne;
+using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace i_ZamDD.Tests
@@ -27,19 +30,13 @@ namespace i_ZamDD.Tests
         }
 
         [Fact]
-        public void ProcessCriteria_RozwijaNazwyRekurencyjnie_WNawiasach_NieznaneZostaja()
+        public void ProcessCriteria_RozwijaNazwyRekurencyjnie_NawiasyPrzyDzialaniu_NieznaneZostaja()
         {
-            var kolumny = new List<__i_ZamDD_Zapytanie> { Kol("A", 3, "[B]*2"), Kol("B", 3, "x+y") };
+            var kolumny = new List<__i_ZamDD_Zapytanie> { Kol("A", 3, "[B]*2"), Kol("B", 3, "x+y"), Kol("C", 3, "-x") };
 
-            Assert.Equal("((x+y)*2)+[C]", Wywolaj("ProcessCriteria", "[A]+[C]", kolumny));
-        }
-
-        [Fact]
-        public void ProcessCriteria_SamZnakNaPoczatku_BezNawiasow()
-        {
-            var kolumny = new List<__i_ZamDD_Zapytanie> { Kol("B", 3, "-x") };
-
-            Assert.Equal("-x*2", Wywolaj("ProcessCriteria", "[B]*2", kolumny));
+            Assert.Equal("((x+y)*2)+[D]", Wywolaj("ProcessCriteria", "[A]+[D]", kolumny));
+            // A sign alone at the start is no operation, so no brackets.
+            Assert.Equal("-x*2", Wywolaj("ProcessCriteria", "[C]*2", kolumny));
         }
 
         [Fact]
@@ -59,17 +56,20 @@ namespace i_ZamDD.Tests
         }
 
         [Fact]
-        public void KolumnyStale_NieaktywnaNieedytowalnaZostaje_NieaktywnaEdytowalnaOdpada()
+        public void NowyProfil_KolumnyDomyslnePrzezJsonOkna_DajaZapytanieZakladki()
         {
-            var kolumny = new List<__i_ZamDD_Zapytanie>
-            {
-                Kol("tw_Id", 0, "Tw.Id", aktywne: false, edytowalna: false),
-                Kol("Opis", 0, "Tw.Opis", aktywne: false),
-                Kol("Symbol", 0, "Tw.Symbol"),
-                Kol("IleDoZam", 3, "1")
-            };
+            // As a new profile goes: the window's grid of default columns is saved as JSON, and
+            // MainWindow_ViewModel reads that JSON back for the new tab's query.
+            var okno = new OknoProfilu_ViewModel(0) { RadGVKolumny = new ObservableCollection<__i_ZamDD_Zapytanie>(ZamDDHelpers.DajUstawieniaOgolne(0)) };
+            okno.RadGVKolumny[0]._Aktywne = false; // tw_Id unticked: not editable, so still selected
+            var zapytania = JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(okno.RadGVKolumnyToJson());
 
-            Assert.Equal("(Tw.Id) AS [tw_Id]\n,(Tw.Symbol) AS [Symbol]", Wywolaj("KolumnyStale", "", kolumny, 1));
+            string stale = (string)Wywolaj("KolumnyStale", "", zapytania, 0);
+            Assert.StartsWith("(Tw.Id) AS [tw_Id]\n,", stale);
+            // The 21 active constants; JM and the other inactive ones, Check and IleDoZam are not among them.
+            Assert.Equal(21, Regex.Matches(stale, @"\) AS \[").Count);
+            Assert.Equal("(SELECT CONVERT(bit,0)) AS [Check]\n,(SELECT (IIF( StanMIN - IloscDostepna < 0 ,0,StanMIN - IloscDostepna))) AS [IleDoZam]",
+                Wywolaj("KolumnyWyr", "", zapytania, 0));
         }
     }
 }

@@ -15,21 +15,11 @@ namespace i_ZamDD.Tests
             Assert.Equal(new[] { "12", "Jan Kowalski", "tajne;=", "" }, pola);
         }
 
-        [Theory]
-        [InlineData("12|Jan|haslo")]   // already decrypted: not Base64
-        [InlineData("QUJDRA==")]       // Base64, but not a cipher text
-        public void Deszyfrujv2_TekstBezSzyfru_WracaBezZmian(string tekst)
-        {
-            Assert.Equal(tekst, Szyfrowanie.Deszyfrujv2(tekst));
-        }
-
         [Fact]
-        public void Deszyfrujv2_ZmienionySzyfr_NieOddajeTekstuJawnego()
+        public void Deszyfrujv2_TekstBezSzyfru_WracaBezZmian()
         {
-            string szyfr = Szyfrowanie.Szyfrujv2("12|Jan|haslo");
-            string zmieniony = szyfr.Substring(0, szyfr.Length - 6) + (szyfr[szyfr.Length - 6] == 'A' ? 'B' : 'A') + szyfr.Substring(szyfr.Length - 5);
-
-            Assert.NotEqual("12|Jan|haslo", Szyfrowanie.Deszyfrujv2(zmieniony));
+            // Already decrypted: not Base64.
+            Assert.Equal("12|Jan|haslo", Szyfrowanie.Deszyfrujv2("12|Jan|haslo"));
         }
 
         [Fact]

@@ -10,13 +10,19 @@ namespace i_ZamDD.Tests
 {
     /// <summary>
     /// The T-SQL scripts that MainWindow_ViewModel.ZakladanieTabeliPomocniczych installs from the
-    /// program's resources.
+    /// resources of the program and of its licence and profile libraries.
     /// </summary>
     public class ProgramTests
     {
         private static readonly ResourceManager Zasoby = new ResourceManager("i_ZamDDNexo_v4.Properties.Resources", typeof(i_ZamDDNexo_v4.ViewModels.MyDelegate).Assembly);
 
-        private static readonly string[] Skrypty = { "UsunPoprzedniaWersje", "___i_sys_Ustawienia_", "___DajUstawienieDla_", "___DajUstawienie_", "___UsunUstawienie_", "___ZapiszUstawienie_", "___i_sys_UstawieniaGlobalne_", "__i_sys_Logi", "__i_sys_Zapisz_Log", "i_ZamDDNexo_Funkcje" };
+        // Every script it installs, by resource set.
+        private static readonly (ResourceManager Zasoby, string[] Nazwy)[] Skrypty =
+        {
+            (Zasoby, new[] { "UsunPoprzedniaWersje", "___i_sys_Ustawienia_", "___DajUstawienieDla_", "___DajUstawienie_", "___UsunUstawienie_", "___ZapiszUstawienie_", "___i_sys_UstawieniaGlobalne_", "__i_sys_Logi", "__i_sys_Zapisz_Log", "i_ZamDDNexo_Funkcje" }),
+            (DlaNexo_WPF.Properties.Resources.ResourceManager, new[] { "___i_sys_Licencje_", "___i_sys_Licencja_Zmien_", "___i_sys_Licencja_Daj_" }),
+            (i_ZamDD_WPF.Properties.Resources.ResourceManager, new[] { "__i_ZamDD_Profile", "__i_ZamDD_Profile_Zapisz", "__i_ZamDD_Profile_Usun" })
+        };
 
         // Run at every start, so each batch must be safe to repeat.
         private static readonly string[] SkryptyZaKazdymStartem = { "___i_sys_UstawieniaGlobalne_", "__i_sys_Logi", "__i_sys_Zapisz_Log", "i_ZamDDNexo_Funkcje" };
@@ -26,24 +32,25 @@ namespace i_ZamDD.Tests
             return Regex.Replace(paczka, @"--[^\n]*", "").Trim();
         }
 
-        private static List<string> Paczki(string nazwa)
+        private static List<string> Paczki(string nazwa, ResourceManager zasoby = null)
         {
-            return Instalator.PodzielNaPaczki(Zasoby.GetString(nazwa)).Select(BezKomentarzy).ToList();
+            return Instalator.PodzielNaPaczki((zasoby ?? Zasoby).GetString(nazwa)).Select(BezKomentarzy).ToList();
         }
 
         [Fact]
         public void Skrypty_KazdaProceduraIFunkcjaWeWlasnejPaczce()
         {
-            foreach (string nazwa in Skrypty)
-            {
-                List<string> paczki = Paczki(nazwa);
-                Assert.NotEmpty(paczki);
-                foreach (string paczka in paczki)
+            foreach (var (zasoby, nazwy) in Skrypty)
+                foreach (string nazwa in nazwy)
                 {
-                    int ile = Regex.Matches(paczka, @"\bCREATE\s+(OR\s+ALTER\s+)?(PROCEDURE|FUNCTION)\b", RegexOptions.IgnoreCase).Count;
-                    Assert.True(ile == 0 || (ile == 1 && paczka.StartsWith("CREATE", System.StringComparison.OrdinalIgnoreCase)), nazwa + ": " + paczka);
+                    List<string> paczki = Paczki(nazwa, zasoby);
+                    Assert.NotEmpty(paczki);
+                    foreach (string paczka in paczki)
+                    {
+                        int ile = Regex.Matches(paczka, @"\bCREATE\s+(OR\s+ALTER\s+)?(PROCEDURE|FUNCTION)\b", RegexOptions.IgnoreCase).Count;
+                        Assert.True(ile == 0 || (ile == 1 && paczka.StartsWith("CREATE", System.StringComparison.OrdinalIgnoreCase)), nazwa + ": " + paczka);
+                    }
                 }
-            }
         }
 
         [Fact]

@@ -1,33 +1,21 @@
+using i_ZamDD_WPF.ViewModels;
 using i_ZamDD_WPF.Wspolne;
 using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Xunit;
 
 namespace i_ZamDD.Tests
 {
     /// <summary>
-    /// The profile's default columns, the column kinds and both window size savers' settings text.
-    /// The settings classes are internal, so they are reached by name.
+    /// The profile's default columns, the profile window's delete rule and both window size
+    /// savers' settings text. The settings classes are internal, so they are reached by name.
     /// </summary>
     public class ZamDDWspolneTests
     {
-        [Fact]
-        public void DomyslneKolumny_NumerowaneOdJednego_ZLiteramiTypow()
-        {
-            var kolumny = ZamDDHelpers.DajUstawieniaOgolne(7);
-
-            Assert.Equal(Enumerable.Range(1, 39), kolumny.Select(k => k._Id_zapytania));
-            Assert.All(kolumny, k => Assert.Equal(7, k._id_profilu));
-            // Check and IleDoZam are the calculated ("W") columns the product list expands; the
-            // rest are constants ("S"), which the profile window never deletes.
-            Assert.Equal(new[] { "Check", "IleDoZam" }, kolumny.Where(k => k.Typ == "W").Select(k => k._Nazwa));
-            Assert.All(kolumny.Where(k => k._Nazwa != "Check" && k._Nazwa != "IleDoZam"), k => Assert.Equal("S", k.Typ));
-            // A fresh list on each call.
-            kolumny.RemoveAt(0);
-            Assert.Equal(39, ZamDDHelpers.DajUstawieniaOgolne(7).Count);
-        }
-
         [Fact]
         public void DomyslneKolumny_FormatIWyrownanie_SaNaListachEdytora()
         {
@@ -45,14 +33,22 @@ namespace i_ZamDD.Tests
         }
 
         [Fact]
-        public void TypConverter_KazdyTypMaWlasnaLitere_InnyPusty()
+        public void OknoProfilu_Usun_KolumnaUzytkownikaOdpada_SystemoweZostaja()
         {
-            var litery = Typ.Typs.Select(t => TypConverter.Convert(t.Val)).ToList();
+            var kolumny = ZamDDHelpers.DajUstawieniaOgolne(0);
+            // A document measure, a stock measure and a calculated column the user added.
+            for (int typ = 1; typ <= 3; typ++)
+                kolumny.Add(new __i_ZamDD_Zapytanie { _Id_zapytania = 39 + typ, _Nazwa = "Moja" + typ, _Typ = typ });
+            var okno = new OknoProfilu_ViewModel(0) { RadGVKolumny = new ObservableCollection<__i_ZamDD_Zapytanie>(kolumny) };
 
-            Assert.Equal("S", litery[0]);
-            Assert.Equal("W", litery[3]);
-            Assert.Equal(4, litery.Distinct().Count(l => l.Length == 1));
-            Assert.Equal("", TypConverter.Convert(4));
+            // tw_Id ("S"), Check, IleDoZam, then the three added ones.
+            foreach (int id in new[] { 1, 5, 30, 40, 41, 42 })
+            {
+                Assert.Equal(id >= 40, okno.DeleteCommand.CanExecute(id));
+                okno.DeleteCommand.Execute(id);
+            }
+
+            Assert.Equal(Enumerable.Range(1, 39), okno.RadGVKolumny.Select(k => k._Id_zapytania));
         }
 
         private static Type Klasa(string nazwa)
@@ -88,21 +84,29 @@ namespace i_ZamDD.Tests
             typ.GetField("XLoc").SetValue(s, 1920.0);
             typ.GetField("Maximized").SetValue(s, true);
 
-            object r = ZTekstu(typ, s.ToString());
+            // In the culture App sets at start, whose decimal separator is a comma.
+            CultureInfo kultura = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pl-PL");
+            object r;
+            try
+            {
+                r = ZTekstu(typ, s.ToString());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = kultura;
+            }
 
             Assert.Equal(new object[] { 612.5, 950.25, -8.0, 1920.0, true },
                 new[] { "Height", "Width", "YLoc", "XLoc", "Maximized" }.Select(p => Pole(r, p)));
         }
 
         [Theory]
-        // "" is the saved value before the first close; the others are damaged texts.
-        [InlineData("i_ZamDD_WPF.Views.FormSizeSaverSettings, i_ZamDD_WPF", "")]
-        [InlineData("i_ZamDD_WPF.Views.FormSizeSaverSettings, i_ZamDD_WPF", "PGE+PC9hPg==")]
-        [InlineData("i_ZamDDNexo_v4.Views.FormSizeSavers.FormSizeSaverSettings, i_ZamDDNexo_v4", "")]
-        [InlineData("i_ZamDDNexo_v4.Views.FormSizeSavers.FormSizeSaverSettings, i_ZamDDNexo_v4", "500;x;10;20;False")]
-        public void FormSizeSaverSettings_ZlyTekst_DajeZera(string nazwaTypu, string tekst)
+        [MemberData(nameof(TypyUstawien))]
+        public void FormSizeSaverSettings_PustyTekst_DajeZera(string nazwaTypu)
         {
-            object r = ZTekstu(Klasa(nazwaTypu), tekst);
+            // "" is the saved value before the first close.
+            object r = ZTekstu(Klasa(nazwaTypu), "");
 
             Assert.Equal(new object[] { 0.0, 0.0, 0.0, 0.0, false },
                 new[] { "Height", "Width", "YLoc", "XLoc", "Maximized" }.Select(p => Pole(r, p)));

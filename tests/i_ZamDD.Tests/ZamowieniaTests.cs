@@ -18,40 +18,17 @@ namespace i_ZamDD.Tests
             };
         }
 
-        private static Dictionary<int, int[]> Klucze(List<IGrouping<int, DaneZamowienia>> grupy)
-        {
-            return grupy.ToDictionary(g => g.Key, g => g.Select(d => d.IdTow).ToArray());
-        }
-
-        [Fact]
-        public void Pogrupuj_Dostawca_GrupujePoDostawcyPozycji()
-        {
-            var grupy = Klucze(ZamowieniaZD.Pogrupuj(Dane(), EnumsSelectedCustomer.Dostawca, 99, null));
-
-            Assert.Equal(new[] { 1, 3 }, grupy[10]);
-            Assert.Equal(new[] { 2 }, grupy[20]);
-            Assert.Equal(new[] { 4 }, grupy[0]);
-        }
-
-        [Fact]
-        public void Pogrupuj_Producent_BierzeProducentaTowaru_BezProducentaDoZera()
+        [Theory]
+        [InlineData(EnumsSelectedCustomer.Dostawca, "10:1,3 20:2 0:4")]
+        [InlineData(EnumsSelectedCustomer.Producent, "50:1,2 0:3 60:4")] // no producer: 0
+        [InlineData(EnumsSelectedCustomer.Wskazany, "99:1,2,3,4")]
+        public void Pogrupuj_JednaGrupaNaKontrahentaWybranegoRodzaju(EnumsSelectedCustomer wybor, string oczekiwane)
         {
             var producenci = new Dictionary<int, int> { { 1, 50 }, { 2, 50 }, { 4, 60 } };
 
-            var grupy = Klucze(ZamowieniaZD.Pogrupuj(Dane(), EnumsSelectedCustomer.Producent, 99, producenci));
+            var grupy = ZamowieniaZD.Pogrupuj(Dane(), wybor, 99, producenci);
 
-            Assert.Equal(new[] { 1, 2 }, grupy[50]);
-            Assert.Equal(new[] { 4 }, grupy[60]);
-            Assert.Equal(new[] { 3 }, grupy[0]);
-        }
-
-        [Fact]
-        public void Pogrupuj_Wskazany_WszystkoDoJednegoKontrahenta()
-        {
-            var grupy = Klucze(ZamowieniaZD.Pogrupuj(Dane(), EnumsSelectedCustomer.Wskazany, 99, null));
-
-            Assert.Equal(new[] { 99 }, grupy.Keys.ToArray());
-            Assert.Equal(new[] { 1, 2, 3, 4 }, grupy[99]);
+            Assert.Equal(oczekiwane, string.Join(" ", grupy.Select(g => g.Key + ":" + string.Join(",", g.Select(d => d.IdTow)))));
         }
 
         [Fact]
