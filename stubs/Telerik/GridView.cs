@@ -315,7 +315,7 @@ namespace Telerik.Windows.Controls.GridView
     {
     }
 
-    /// <summary>A row of the grid.</summary>
+    /// <summary>A row of the grid as OknoProfilu.Walidacja names it; the grid makes plain DataGridRow rows.</summary>
     public class GridViewRowItem : DataGridRow
     {
         /// <summary>The row's cells in display order.</summary>

@@ -490,11 +490,11 @@ namespace i_ZamDDNexo_v4.ViewModels
         /// </summary>
         private void ZakladanieTabeliPomocniczych()
         {
+            ustawionePolaczenie = this.sConStr + this.sUser;
             try
             {
                 var instaler = new Instalator();
                 var sPolaczenie = this.sConStr;
-                ustawionePolaczenie = this.sConStr + this.sUser;
                 using (var cnSQL = new SqlConnection(sPolaczenie))
                 {
                     cnSQL.Open();
@@ -571,11 +571,7 @@ namespace i_ZamDDNexo_v4.ViewModels
         {
             if (sConStr + sUser == ustawionePolaczenie)
                 return;
-            ustawionePolaczenie = sConStr + sUser;
-            PrzyciskPolacz = "Połącz";
-            NexoHelperClass.Core.NexoHelperClass.ZakonczSfere();
-            RadTabControlEnabled = false;
-            lblStatus = "Brak połączenia z bazą SQL !";
+            Rozlacz();
             CzyJestLicencja = false;
             radMenuDodajNowyEnabled = false;
             ProfileZD = new List<Profil>();
@@ -811,12 +807,7 @@ namespace i_ZamDDNexo_v4.ViewModels
                 }
                 else
                 {
-                    PrzyciskPolacz = "Połącz";
-                    // Disconnecting ends the engine session. The tabs stay built but are disabled.
-                    NexoHelperClass.Core.NexoHelperClass.ZakonczSfere();
-                    RadTabControlEnabled = false;
-                    status = false;
-                    lblStatus = "Brak połączenia z bazą SQL !";
+                    Rozlacz();
                 }
 
             }
@@ -827,6 +818,16 @@ namespace i_ZamDDNexo_v4.ViewModels
             }
 
             PolaczIsEnabled = true;
+        }
+
+        private void Rozlacz()
+        {
+            PrzyciskPolacz = "Połącz";
+            // Disconnecting ends the engine session. The tabs stay built but are disabled.
+            NexoHelperClass.Core.NexoHelperClass.ZakonczSfere();
+            RadTabControlEnabled = false;
+            status = false;
+            lblStatus = "Brak połączenia z bazą SQL !";
         }
 
         private void RadMenuTheme(object obj)
