@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -59,7 +60,7 @@ namespace i_ZamDDNexo_v4
 
         /// <summary>
         /// The busy indicator covers the whole sign-in. The finally clears it even when sign-in
-        /// fails, and every exception here is swallowed.
+        /// fails, and any exception here is shown in a message.
         /// </summary>
         private async void radWindow_Loaded(object sender, RoutedEventArgs e)
         {
@@ -98,9 +99,9 @@ namespace i_ZamDDNexo_v4
                     mw_VM.SprawdzLicencje();
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Napotkano problem\n" + ex.Message, "MainWindow");
             }
             finally
             {
@@ -160,9 +161,15 @@ namespace i_ZamDDNexo_v4
             }
             catch (Exception e)
             {
-                RadWindow.Alert(new DialogParameters() { Content = "Błąd podczas uruchamiana aplikacji. " + e.Message, Header = "Błąd" });
+                Application.Current.Dispatcher.Invoke((Action)(() => RadWindow.Alert(new DialogParameters() { Content = "Błąd podczas uruchamiana aplikacji. " + e.Message, Header = "Błąd" })));
             }
         }
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        /// <summary>
+        /// The source is a copy, so the GDI bitmap and the Bitmap are released once it is made.
+        /// </summary>
         public static ImageSource ConvertToImageSource(Icon icon)
         {
             ImageSource imageSource = null;
@@ -172,6 +179,8 @@ namespace i_ZamDDNexo_v4
                 IntPtr hBitmap = bitmap.GetHbitmap();
 
                 imageSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
+                bitmap.Dispose();
             }
             catch
             {

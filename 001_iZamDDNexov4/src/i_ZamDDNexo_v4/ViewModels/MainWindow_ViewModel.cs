@@ -29,7 +29,7 @@ using Orientation = System.Windows.Controls.Orientation;
 namespace i_ZamDDNexo_v4.ViewModels
 {
 	/// <summary>
-	/// View model of the main window. It holds the connection string, the encrypted user and the
+	/// View model of the main window. It holds the connection string, the decrypted user and the
 	/// licence state, and builds one tab per saved profile with its product list and filters.
 	/// </summary>
 	class MainWindow_ViewModel : INotifyPropertyChanged
@@ -346,8 +346,8 @@ namespace i_ZamDDNexo_v4.ViewModels
                 // SQL Server decides that order.
                 for (int i = 0; i < dataTable.Rows.Count; i++)
                 {
-                    // Wyswietlenie zakladek 
-                    RadTabControlEnabled = true;
+                    // Wyswietlenie zakladek; usable only while the engine is running
+                    RadTabControlEnabled = NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona();
                     RadTabItem radTabItem = new RadTabItem();
 
                     // The header is built in code. The TextBlock's empty Binding shows the tab's
@@ -770,8 +770,7 @@ namespace i_ZamDDNexo_v4.ViewModels
                 {
                     if (CzyJestLicencja)
                     {
-                        await Task.Run(()=>ZalogujDoSfery());
-                        if (ZalogujDoSfery())
+                        if (await Task.Run(()=>ZalogujDoSfery()))
                         {
                             status = false;
                             PrzyciskPolacz = "Rozłącz";
@@ -905,7 +904,7 @@ namespace i_ZamDDNexo_v4.ViewModels
                     int index = sszyfr.IndexOf("|");
                     int idWlasciciela = Convert.ToInt32(sszyfr.Substring(0, index));
 
-                    RadTabControlEnabled = true;
+                    RadTabControlEnabled = NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona();
                     OknoProfilu win = new OknoProfilu(sConStr, 0, idWlasciciela);
                     win.Owner = Application.Current.MainWindow;
                     win.ShowDialog();
