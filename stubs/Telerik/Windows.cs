@@ -37,7 +37,10 @@ namespace Telerik.Windows.Controls
         /// <summary>Template of the title bar's icon; the stand-in shows the window's Icon.</summary>
         public DataTemplate IconTemplate { get; set; }
 
-        /// <summary>Raised on every close, by the user or by Close, before the window goes.</summary>
+        /// <summary>
+        /// Raised on every close, by the user or by Close, before the window goes; a handler that
+        /// sets Cancel to true keeps the window open.
+        /// </summary>
         public event EventHandler<WindowPreviewClosedEventArgs> PreviewClosed;
 
         /// <summary>Any control: the window that holds it becomes the owner.</summary>
@@ -89,7 +92,9 @@ namespace Telerik.Windows.Controls
             zamykanie = true;
             try
             {
-                PreviewClosed?.Invoke(this, new WindowPreviewClosedEventArgs());
+                WindowPreviewClosedEventArgs args = new WindowPreviewClosedEventArgs();
+                PreviewClosed?.Invoke(this, args);
+                e.Cancel = args.Cancel == true;
                 base.OnClosing(e);
             }
             finally
@@ -120,6 +125,7 @@ namespace Telerik.Windows.Controls
 
     public class WindowPreviewClosedEventArgs : EventArgs
     {
+        public bool? Cancel { get; set; }
     }
 
     public static class ParentOfTypeExtensions

@@ -71,5 +71,13 @@ namespace i_ZamDD.Tests
             Assert.Equal("(SELECT CONVERT(bit,0)) AS [Check]\n,(SELECT (IIF( StanMIN - IloscDostepna < 0 ,0,StanMIN - IloscDostepna))) AS [IleDoZam]",
                 Wywolaj("KolumnyWyr", "", zapytania, 0));
         }
+
+        [Fact]
+        public void Dane_BazaNiedostepna_BladDochodziDoListy()
+        {
+            // Nothing listens on port 1 of this machine. An empty table would show as a list with
+            // no products; the list shows the error instead.
+            Assert.ThrowsAny<System.Exception>(() => ZamDDPomocne.Result("SELECT 1 AS Id", "Data Source=localhost,1;Initial Catalog=Nexo;User ID=sa;Password=x;Connect Timeout=2"));
+        }
     }
 }

@@ -135,8 +135,9 @@ namespace PomocneRad
             try
             {
                 // Items must be empty before ItemsSource is assigned, because WPF rejects an
-                // ItemsSource while Items holds entries.
-                if (Lista.Items.Count > 0)
+                // ItemsSource while Items holds entries. Items filled by an earlier ItemsSource
+                // cannot be cleared and need not be: the new ItemsSource replaces them.
+                if (Lista.ItemsSource == null && Lista.Items.Count > 0)
                     Lista.Items.Clear();
                 List<Pomocne.MyComboBoxList> MyListaComboBox = null;
                 using (SqlCommand cmd = new SqlCommand(sSQL, myConn))
@@ -190,23 +191,18 @@ namespace PomocneRad
         /// </summary>
         public static void UsunElement(ref Telerik.Windows.Controls.RadComboBox Lista, int iWybrany)
         {
-            Telerik.Windows.Controls.RadComboBox temp = new Telerik.Windows.Controls.RadComboBox();
-            List<Pomocne.MyComboBoxList> MyListaComboBox = null;
+            // The other items are kept as they are and put back into the same box.
+            List<object> temp = new List<object>();
             for (int i = 0; i < Lista.Items.Count; i++)
             {
                 if (i != iWybrany)
                 {
-                    MyListaComboBox = new List<Pomocne.MyComboBoxList>();
-                    MyListaComboBox.Add(new Pomocne.MyComboBoxList()
-                    {
-                        ID = i,
-                        Name = Lista.Items[i].ToString()
-                    });
-                    temp.Items.Add(MyListaComboBox);
+                    temp.Add(Lista.Items[i]);
                 }
             }
             Lista.Items.Clear();
-            Lista = temp;
+            foreach (object element in temp)
+                Lista.Items.Add(element);
         }
         /// <summary>
         /// Ustawienie wybranego elementu na podstawie wartości 
@@ -215,7 +211,7 @@ namespace PomocneRad
         {
             for (int i = 0; i < Lista.Items.Count; i++)
             {
-                if (Convert.ToInt32(Lista.Items[i]) == iValue)
+                if (((Pomocne.MyComboBoxList)Lista.Items[i]).ID == iValue)
                 {
                     Lista.SelectedIndex = i;
                     return;
@@ -272,7 +268,6 @@ namespace PomocneRad
             {
                 if (Lista.Items.Count > 0)
                     Lista.Items.Clear();
-                List<Pomocne.MyComboBoxList> MyListaComboBox = null;
                
                 using (SqlCommand cmd = new SqlCommand(sSQL, myConn))
                 {
@@ -280,13 +275,11 @@ namespace PomocneRad
                     {
                         while (rdr.Read())
                         {
-                            MyListaComboBox = new List<Pomocne.MyComboBoxList>();
-                            MyListaComboBox.Add(new Pomocne.MyComboBoxList()
+                            Lista.Items.Add(new Pomocne.MyComboBoxList()
                             {
                                 ID = SqlDataHelper.GetInt(rdr, sValue),
                                 Name = SqlDataHelper.GetString(rdr, sName)
                             });
-                            Lista.Items.Add(MyListaComboBox);
                         }
                     }
                 }
@@ -319,23 +312,18 @@ namespace PomocneRad
         /// </summary>
         public static void UsunElement(ref RadComboBox Lista, int iWybrany)
         {
-            RadComboBox temp = new RadComboBox();
-            List<Pomocne.MyComboBoxList> MyListaComboBox = null;
+            // The other items are kept as they are and put back into the same box.
+            List<object> temp = new List<object>();
             for (int i = 0; i < Lista.Items.Count; i++)
             {
                 if (i != iWybrany)
                 {
-                    MyListaComboBox = new List<Pomocne.MyComboBoxList>();
-                    MyListaComboBox.Add(new Pomocne.MyComboBoxList()
-                    {
-                        ID = i,
-                        Name = Lista.Items[i].ToString()
-                    });
-                    temp.Items.Add(MyListaComboBox);
+                    temp.Add(Lista.Items[i]);
                 }
             }
             Lista.Items.Clear();
-            Lista = temp;
+            foreach (object element in temp)
+                Lista.Items.Add(element);
         }
         /// <summary>
         /// Ustawienie wybranego elementu na podstawie wartości 

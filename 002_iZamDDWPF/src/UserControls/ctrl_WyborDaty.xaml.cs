@@ -78,6 +78,10 @@ namespace i_ZamDD_WPF.UserControls
             }
 
             Zapytanie = zapytanie;
+            // The caller's dates fill the pickers; a preset below replaces them, the custom period
+            // keeps them.
+            this.radDataOd.SelectedValue = dataOd;
+            this.radDataDo.SelectedValue = dataDo;
             // The pickers start disabled. Only the custom-range cases and lblNapis_Checked enable
             // them.
             this.radDataOd.IsEnabled = false;
@@ -132,6 +136,7 @@ namespace i_ZamDD_WPF.UserControls
             radDataOd.IsEnabled = true;
             radDataDo.IsEnabled = true;
             radComboWyborDaty.IsEnabled = true;
+            UstawDaty();
         }
 
         private void lblNapis_Unchecked(object sender, RoutedEventArgs e)
@@ -139,8 +144,8 @@ namespace i_ZamDD_WPF.UserControls
             radDataOd.IsEnabled = false;
             radDataDo.IsEnabled = false;
             radComboWyborDaty.IsEnabled = false;
-            // Clearing Warunek drops the date filter. Checking the box again does not rebuild it
-            // until a date or preset changes.
+            // Clearing Warunek drops the date filter. Checking the box again rebuilds it from the
+            // selected preset.
             Warunek = string.Empty;
         }
 
@@ -426,7 +431,7 @@ namespace i_ZamDD_WPF.UserControls
                     {
                         this.radDataDo.IsEnabled = true;
                         this.radDataOd.IsEnabled = true;
-                        Warunek = string.Format("{0} DATEDIFF(DAY, {1}, {2} )=0",
+                        Warunek = string.Format("{0} DATEDIFF(DAY, {1}, convert(date,'{2:yyyy-MM-dd}'))=0",
                             "AND ",
                             Zapytanie,
                             this.radDataOd.SelectedValue,

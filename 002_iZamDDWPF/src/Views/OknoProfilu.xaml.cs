@@ -255,8 +255,10 @@ namespace i_ZamDD_WPF.Views
                     if (result == System.Windows.MessageBoxResult.Yes)
                     {
                         // Saving sets CzyMoznaZamknac and calls Close itself, so the nested close
-                        // does not show this question a second time.
+                        // does not show this question a second time. A refused or failed save
+                        // leaves it false and the window stays open with the changes.
                         OnZapiszPrfilClick();
+                        e.Cancel = !CzyMoznaZamknac;
                     }
                     else if (result == System.Windows.MessageBoxResult.No)
                     {
@@ -303,19 +305,18 @@ namespace i_ZamDD_WPF.Views
         {
             try
             {
-                // Set before the question, so closing afterwards never asks about saving. On No,
-                // Akcja is left unchanged.
-                CzyMoznaZamknac = true;
+                // Set on Yes before closing, so the close never asks about saving. On No, the
+                // window stays open with Akcja and the close question unchanged.
                 System.Windows.MessageBoxResult messageBoxResult = System.Windows.MessageBox.Show("Czy chcesz usunąć analitykę?", "Usuwanie", System.Windows.MessageBoxButton.YesNo);
                 if (messageBoxResult == System.Windows.MessageBoxResult.Yes)
                 {
+                    CzyMoznaZamknac = true;
                     Akcja = "usun";
                     Close();
                     DialogResult = true;
                 }
                 else if (messageBoxResult == System.Windows.MessageBoxResult.No)
                 {
-                    DialogResult = true;
                 }
             }
             catch (Exception)
@@ -335,9 +336,10 @@ namespace i_ZamDD_WPF.Views
             {
                 try
                 {
-                    // Filter lists are reloaded only for a saved profile. An id of 0 keeps what
-                    // the constructor loaded.
-                    if (IdProfilu > 0)
+                    // Filter lists are reloaded only for a saved profile whose constructor could not
+                    // load them; a reload would drop the stored selections it applied. An id of 0
+                    // keeps what the constructor loaded.
+                    if (IdProfilu > 0 && vm.ListaGrup == null)
                         ZasilKontrolki();
 
 
@@ -695,9 +697,8 @@ namespace i_ZamDD_WPF.Views
                 radDDLTyp.ItemsSource = vm.TypList;
                 radDDLTyp.Items.Refresh();
                 // The next order number is the highest _Kolejnosc plus one. For example, existing
-                // orders 1, 2 and 5 give 6 and the default name "Kolumna6". If the grid is empty,
-                // FirstOrDefault returns null, the property access throws, and the catch rethrows.
-                var NNastepny = System.Convert.ToInt32((Enumerable.FirstOrDefault(Enumerable.OrderByDescending(vm.RadGVKolumny, x => x._Kolejnosc))._Kolejnosc)) + 1;
+                // orders 1, 2 and 5 give 6 and the default name "Kolumna6". An empty grid gives 1.
+                var NNastepny = System.Convert.ToInt32((Enumerable.FirstOrDefault(Enumerable.OrderByDescending(vm.RadGVKolumny, x => x._Kolejnosc))?._Kolejnosc)) + 1;
                 radTBNazwa.Text = "Kolumna" + NNastepny.ToString();
 
                 radTBNazwaWyswietlana.Text = "";
@@ -973,7 +974,8 @@ namespace i_ZamDD_WPF.Views
             try
             {
                 // Set before saving so that Close() inside ZapiszProfil passes through
-                // RadWindow_PreviewClosed without asking again.
+                // RadWindow_PreviewClosed without asking again. A refused or failed save clears
+                // it, so a later close still asks.
                 CzyMoznaZamknac = true;
                 if (ZapiszProfil())
                 {
@@ -987,6 +989,10 @@ namespace i_ZamDD_WPF.Views
 
                         }
                     }
+                }
+                else
+                {
+                    CzyMoznaZamknac = false;
                 }
             }
             catch (Exception)

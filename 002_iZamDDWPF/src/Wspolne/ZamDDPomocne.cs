@@ -72,8 +72,8 @@ namespace i_ZamDD_WPF.Wspolne
             }
         }
         /// <summary>
-        /// Any error is swallowed and the table is returned as far as it was filled, so an empty
-        /// table can mean either no rows or a failed query.
+        /// Errors reach the caller as a plain Exception with the original message only, so an
+        /// empty table means no rows.
         /// </summary>
         public static DataTable Result(string query, string connectionString)
         {
@@ -104,6 +104,7 @@ namespace i_ZamDD_WPF.Wspolne
             }
             catch (Exception exc)
             {
+                throw new Exception(exc.Message);
             }
             finally
             {
