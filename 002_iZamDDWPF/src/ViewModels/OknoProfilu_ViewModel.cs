@@ -805,11 +805,10 @@ namespace i_ZamDD_WPF.ViewModels
                         else
                             wyliczeniowa = string.Empty;
                         // The new ID is the largest existing _Id_zapytania plus one. For example,
-                        // rows 1, 4 and 9 give 10. On an empty grid FirstOrDefault returns null,
-                        // and the add ends in the catch with the error shown.
+                        // rows 1, 4 and 9 give 10. On an empty grid the new column gets 1.
                         RadGVKolumny.Add(new __i_ZamDD_Zapytanie
                         {
-                            _Id_zapytania = RadGVKolumny.OrderByDescending(x => x._Id_zapytania).Take(1).FirstOrDefault()._Id_zapytania + 1,
+                            _Id_zapytania = (RadGVKolumny.OrderByDescending(x => x._Id_zapytania).Take(1).FirstOrDefault()?._Id_zapytania ?? 0) + 1,
                             _id_profilu = IdProfilu,
                             _Aktywne = WyswietlanaIsChecked,
                             _Edytowalna = true,
