@@ -315,9 +315,6 @@ namespace i_ZamDD_WPF.Views
                     Close();
                     DialogResult = true;
                 }
-                else if (messageBoxResult == System.Windows.MessageBoxResult.No)
-                {
-                }
             }
             catch (Exception)
             {
