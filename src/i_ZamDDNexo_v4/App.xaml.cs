@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using System.Windows;
@@ -26,8 +25,6 @@ namespace i_ZamDDNexo_v4
         }
 
         [STAThread]
-        [DebuggerNonUserCode]
-        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         public static void Main()
         {
             App app = new App();

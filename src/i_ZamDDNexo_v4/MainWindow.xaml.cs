@@ -139,7 +139,7 @@ namespace i_ZamDDNexo_v4
                             }
                             catch { }
                         }
-                        log.Owner = (ContentControl)Application.Current.MainWindow;
+                        log.Owner = Application.Current.MainWindow;
                         log.ShowDialog();
 
                         if (log.DialogRes)

@@ -277,17 +277,17 @@ namespace i_ZamDDNexo_v4.ViewModels
             try
             {
                 // od strony dot pobieramy json ktory bedzie wyswietlony w formatce, a później zapisany do bazy itd. 
-                string sConsString = "";
+                string sUstawieniaJson = "";
                 using (var insideCn = new SqlConnection(this.sConStr))
                 {
                     if (insideCn.State == ConnectionState.Closed)
                     {
                         insideCn.Open();
                     }
-                    sConsString = i_ZamDD_WPF.Wspolne.Ustawienia.DajUstawienie(insideCn, -1, "i-ZamDD", "UstawieniaGlobalne");
+                    sUstawieniaJson = i_ZamDD_WPF.Wspolne.Ustawienia.DajUstawienie(insideCn, -1, "i-ZamDD", "UstawieniaGlobalne");
                 }
 
-                var win = new i_ZamDD_WPF.Views.ParametryZD(sConStr, JsonConvert.DeserializeObject<MyJsonDataClass>(sConsString));
+                var win = new i_ZamDD_WPF.Views.ParametryZD(sConStr, JsonConvert.DeserializeObject<MyJsonDataClass>(sUstawieniaJson));
 
                 win.Owner = Application.Current.MainWindow;
 
@@ -380,11 +380,10 @@ namespace i_ZamDDNexo_v4.ViewModels
                     hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.myDelegate, myDelegate);
 
                     //serializacja zapytan
-                    List<__i_ZamDD_Zapytanie> zap = new List<__i_ZamDD_Zapytanie>();
                     // The same deserialized list is passed to the header control and stored in
                     // ProfileZD, so both hold one object; the header hands the profile window a
                     // copy, so a column edit that is not saved stays out of the tab.
-                    zap = JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(dataTable.Rows[i]["Zapytania"].ToString());
+                    List<__i_ZamDD_Zapytanie> zap = JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(dataTable.Rows[i]["Zapytania"].ToString());
 
                     hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.zapytania, zap);
 
@@ -494,8 +493,7 @@ namespace i_ZamDDNexo_v4.ViewModels
             try
             {
                 var instaler = new Instalator();
-                var sPolaczenie = this.sConStr;
-                using (var cnSQL = new SqlConnection(sPolaczenie))
+                using (var cnSQL = new SqlConnection(this.sConStr))
                 {
                     cnSQL.Open();
                     string strSQL = "";
@@ -940,8 +938,6 @@ namespace i_ZamDDNexo_v4.ViewModels
                         // dialog.
                         listaProduktowDoZD.ZasilGrida(JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(win.Zapytania), win.IdProfilu);
 
-                        List<__i_ZamDD_Zapytanie> zap = new List<__i_ZamDD_Zapytanie>();
-
                         try
                         {
                             RadTabItem radTabItem = new RadTabItem();
@@ -1215,21 +1211,19 @@ namespace i_ZamDDNexo_v4.ViewModels
         {
             while (status)
             {
-                string lokKom = komunikat;
-
-                lblStatus = $"{lokKom} .";
+                lblStatus = $"{komunikat} .";
                 System.Threading.Thread.Sleep(czas);
                 if (!status)
                     break;
-                lblStatus = $"{lokKom} . .";
+                lblStatus = $"{komunikat} . .";
                 System.Threading.Thread.Sleep(czas);
                 if (!status)
                     break;
-                lblStatus = $"{lokKom} . . .";
+                lblStatus = $"{komunikat} . . .";
                 System.Threading.Thread.Sleep(czas);
                 if (!status)
                     break;
-                lblStatus = $"{lokKom} . . . .";
+                lblStatus = $"{komunikat} . . . .";
                 System.Threading.Thread.Sleep(czas);
                 if (!status)
                     break;

@@ -162,36 +162,36 @@ namespace i_ZamDDNexo_v4.Views
                 // One query per column on a single open connection. If no row matches,
                 // ExecuteScalar returns null and the filter stays null. A NULL column makes the
                 // string cast throw, which ends in the message box.
-                string sql_grupy = string.Format("SELECT Filtr_Grupy FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
+                string sql = string.Format("SELECT Filtr_Grupy FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
                 using (SqlConnection conn = new SqlConnection(ConnStr))
                 {
                     conn.Open();
-                    using (SqlCommand cmd_grupy = new SqlCommand(sql_grupy, conn))
+                    using (SqlCommand cmd_grupy = new SqlCommand(sql, conn))
                     {
                         grupy = (string)cmd_grupy.ExecuteScalar();
                     }
-                    sql_grupy = string.Format("SELECT Filtr_Cechy FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
-                    using (SqlCommand cmd_cechy = new SqlCommand(sql_grupy, conn))
+                    sql = string.Format("SELECT Filtr_Cechy FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
+                    using (SqlCommand cmd_cechy = new SqlCommand(sql, conn))
                     {
                         cechy = (string)cmd_cechy.ExecuteScalar();
                     }
-                    sql_grupy = string.Format("SELECT Filtr_Flagi FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
-                    using (SqlCommand cmd_flagi = new SqlCommand(sql_grupy, conn))
+                    sql = string.Format("SELECT Filtr_Flagi FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
+                    using (SqlCommand cmd_flagi = new SqlCommand(sql, conn))
                     {
                         flagi = (string)cmd_flagi.ExecuteScalar();
                     }
-                    sql_grupy = string.Format("SELECT Filtr_Dostawcy FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
-                    using (SqlCommand cmd_dostawcy = new SqlCommand(sql_grupy, conn))
+                    sql = string.Format("SELECT Filtr_Dostawcy FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
+                    using (SqlCommand cmd_dostawcy = new SqlCommand(sql, conn))
                     {
                         dostawcy = (string)cmd_dostawcy.ExecuteScalar();
                     }
-                    sql_grupy = string.Format("SELECT Filtr_Producenci FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
-                    using (SqlCommand cmd_producenci = new SqlCommand(sql_grupy, conn))
+                    sql = string.Format("SELECT Filtr_Producenci FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
+                    using (SqlCommand cmd_producenci = new SqlCommand(sql, conn))
                     {
                         producenci = (string)cmd_producenci.ExecuteScalar();
                     }
-                    sql_grupy = string.Format("SELECT Filtr_Magazyny FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
-                    using (SqlCommand cmd_magazyny = new SqlCommand(sql_grupy, conn))
+                    sql = string.Format("SELECT Filtr_Magazyny FROM [__i-ZamDD_Profile] WHERE id_profilu = {0}", IdProfilu);
+                    using (SqlCommand cmd_magazyny = new SqlCommand(sql, conn))
                     {
                         magazyny = (string)cmd_magazyny.ExecuteScalar();
                     }
@@ -213,7 +213,7 @@ namespace i_ZamDDNexo_v4.Views
                         JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(JsonConvert.SerializeObject(Zapytania)),
                         grupy, cechy, flagi, dostawcy, producenci, magazyny, IdProfilu);
 
-                    onp.Owner = (ContentControl)Application.Current.MainWindow;
+                    onp.Owner = Application.Current.MainWindow;
                     onp.ShowDialog();
 
                     if (onp.DialogResult == true)
