@@ -10,10 +10,10 @@ namespace i_ZamDD_WPF.Views
     /// </summary>
     public partial class OknoEdycjiWyrazenia : RadWindow
     {
-        public OknoEdycjiWyrazenia(DataRowView rgv)
+        public OknoEdycjiWyrazenia(DataRowView wiersz)
         {
             this.InitializeComponent();
-            this.ExpresionEditor.Item = rgv;
+            this.ExpresionEditor.Item = wiersz;
         }
         private void RadButton_Click(object sender, RoutedEventArgs e)
         {

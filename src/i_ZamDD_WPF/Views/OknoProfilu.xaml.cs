@@ -127,9 +127,6 @@ namespace i_ZamDD_WPF.Views
             {
                 throw;
             }
-            finally
-            {
-            }
         }
         private void UstawPrzyciski()
         {
@@ -193,9 +190,6 @@ namespace i_ZamDD_WPF.Views
             catch (Exception)
             {
                 throw;
-            }
-            finally
-            {
             }
         }
         /// <summary>
@@ -331,23 +325,17 @@ namespace i_ZamDD_WPF.Views
         {
             try
             {
-                try
-                {
-                    // Filter lists are reloaded only for a saved profile whose constructor could not
-                    // load them; a reload would drop the stored selections it applied. An id of 0
-                    // keeps what the constructor loaded.
-                    if (IdProfilu > 0 && vm.ListaGrup == null)
-                        ZasilKontrolki();
+                // Filter lists are reloaded only for a saved profile whose constructor could not
+                // load them; a reload would drop the stored selections it applied. An id of 0
+                // keeps what the constructor loaded.
+                if (IdProfilu > 0 && vm.ListaGrup == null)
+                    ZasilKontrolki();
 
 
-                }
-                catch (Exception e1)
-                {
-                    System.Windows.MessageBox.Show(string.Format("Błąd:{0}\nŚlad:{1}", e1.Message, e1.StackTrace), "EdycjaProfilu_Load()", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
-                }
             }
-            finally
+            catch (Exception e1)
             {
+                System.Windows.MessageBox.Show(string.Format("Błąd:{0}\nŚlad:{1}", e1.Message, e1.StackTrace), "EdycjaProfilu_Load()", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
             }
         }
 
@@ -385,15 +373,15 @@ namespace i_ZamDD_WPF.Views
             vm.WyrownanieList = new List<MyComboBoxList>();
 
             // ustawiamy typ
-            vm.TypList.AddRange(Enumerable.ToList(Enumerable.Select(Typ.Typs, (Wspolne.Typ z) => new MyComboBoxList()
+            vm.TypList.AddRange(Typ.Typs.Select(z => new MyComboBoxList()
             {
                 ID = z.Val,
                 Name = z.Display
-            })));
+            }).ToList());
             vm.TypSelectedIndex = 0;
 
             // ustawiamy formatowanie + dajemy sobie pole puste
-            vm.FormatList.AddRange(Enumerable.Select(Format.Formats, (Format z) => new MyComboBoxList()
+            vm.FormatList.AddRange(Format.Formats.Select(z => new MyComboBoxList()
             {
                 Val = z.Val,
                 Name = z.Display
@@ -405,7 +393,7 @@ namespace i_ZamDD_WPF.Views
             vm.FormatowanieSelectedIndex = 0;
 
             // ustawiamy wyrownanie + dajemy sobie pole puste
-            vm.WyrownanieList.AddRange(Enumerable.Select(Wyrownanie.Wyrównania, (Wyrownanie z) => new MyComboBoxList()
+            vm.WyrownanieList.AddRange(Wyrownanie.Wyrównania.Select(z => new MyComboBoxList()
             {
                 Val = z.Val,
                 Name = z.Display
@@ -462,21 +450,15 @@ namespace i_ZamDD_WPF.Views
         {
             try
             {
-                try
+                using (var myConn = new SqlConnection(sConStr))
                 {
-                    using (var myConn = new SqlConnection(sConStr))
-                    {
-                        //   Kontrolki
-                        PobierzFiltry(myConn, "Id", "Nazwa", false);
-                    }
-                }
-                catch (Exception e1)
-                {
-                    System.Windows.MessageBox.Show(string.Format("Błąd:{0}\nŚlad:{1}", e1.Message, e1.StackTrace), "ZasilKontrolki()", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
+                    //   Kontrolki
+                    PobierzFiltry(myConn, "Id", "Nazwa", false);
                 }
             }
-            finally
+            catch (Exception e1)
             {
+                System.Windows.MessageBox.Show(string.Format("Błąd:{0}\nŚlad:{1}", e1.Message, e1.StackTrace), "ZasilKontrolki()", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
             }
         }
 
@@ -622,7 +604,7 @@ namespace i_ZamDD_WPF.Views
                     {
                         var sql = @"DELETE FROM [Nexo_i-Analityk].[dbo].[__i-ZamDD_Zapytania]
                                                      WHERE id_profilu = @id_profilu AND Id_zapytania = @Id_zapytania";
-                        int iReturn = -1;
+                        int indeksKolumnyId = -1;
 
                         foreach (var col in radGVKolumny.Columns)
                         {
@@ -630,7 +612,7 @@ namespace i_ZamDD_WPF.Views
                             {
                                 if ((col as Telerik.Windows.Controls.GridViewDataColumn).Name == "Id_zapytania")
                                 {
-                                    iReturn = col.DisplayIndex; break;
+                                    indeksKolumnyId = col.DisplayIndex; break;
                                 }
                             }
                         }
@@ -638,7 +620,7 @@ namespace i_ZamDD_WPF.Views
                         sqlComm.Connection = myConn;
                         sqlComm.Parameters.AddWithValue("@id_profilu", IdProfilu);
                         var row = radGVKolumny.SelectedItem as GridViewRowItem;
-                        sqlComm.Parameters.AddWithValue("@Id_zapytania", ((int)((System.Windows.Controls.ContentControl)row.Cells[iReturn]).Content));
+                        sqlComm.Parameters.AddWithValue("@Id_zapytania", (int)row.Cells[indeksKolumnyId].Content);
                         sqlComm.CommandText = sql;
                         sqlComm.ExecuteNonQuery();
                     }
@@ -695,7 +677,7 @@ namespace i_ZamDD_WPF.Views
                 radDDLTyp.Items.Refresh();
                 // The next order number is the highest _Kolejnosc plus one. For example, existing
                 // orders 1, 2 and 5 give 6 and the default name "Kolumna6". An empty grid gives 1.
-                var NNastepny = System.Convert.ToInt32((Enumerable.FirstOrDefault(Enumerable.OrderByDescending(vm.RadGVKolumny, x => x._Kolejnosc))?._Kolejnosc)) + 1;
+                var NNastepny = System.Convert.ToInt32(vm.RadGVKolumny.OrderByDescending(x => x._Kolejnosc).FirstOrDefault()?._Kolejnosc) + 1;
                 radTBNazwa.Text = "Kolumna" + NNastepny.ToString();
 
                 radTBNazwaWyswietlana.Text = "";
@@ -831,7 +813,7 @@ namespace i_ZamDD_WPF.Views
                         sqlComm.Parameters.AddWithValue("@id_profilu", IdProfilu);
                         string sb = string.Empty;
                         sb = PobierzGrupy(sb);
-                        sqlComm.Parameters.AddWithValue("@Filtr_Grupy",sb.ToString());
+                        sqlComm.Parameters.AddWithValue("@Filtr_Grupy",sb);
                         sb = string.Empty;
                         sb = PobierzCechy(sb);
                         sqlComm.Parameters.AddWithValue("@Filtr_Cechy", sb);
@@ -1005,16 +987,16 @@ namespace i_ZamDD_WPF.Views
             // Set before the dialog opens, so cancelling the settings dialog still marks the
             // profile as changed.
             vm.ZapiszProfilisEnabled = true;
-            var Ustawienia = new ParametryZD(sConStr, Wspolne.Ustawienia.ZaladujUstawienia(sConStr, IdProfilu));
-            Ustawienia.Owner = this;
-            Ustawienia.ShowDialog();
-            if (Ustawienia.DialogResult == true)
+            var oknoParametrow = new ParametryZD(sConStr, Wspolne.Ustawienia.ZaladujUstawienia(sConStr, IdProfilu));
+            oknoParametrow.Owner = this;
+            oknoParametrow.ShowDialog();
+            if (oknoParametrow.DialogResult == true)
             {
                 try
                 {
                     // The settings are written straight to the profile row when the dialog is
                     // accepted, separately from the "Zapisz profil" save.
-                    var sNewVal = Newtonsoft.Json.JsonConvert.SerializeObject(Ustawienia.JsonDataClassToSend);
+                    var sNewVal = Newtonsoft.Json.JsonConvert.SerializeObject(oknoParametrow.JsonDataClassToSend);
 
                     using (var connection = new System.Data.SqlClient.SqlConnection(sConStr))
                     {
