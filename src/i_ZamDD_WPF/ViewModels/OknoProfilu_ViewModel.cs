@@ -389,9 +389,7 @@ namespace i_ZamDD_WPF.ViewModels
                     // notification is still raised. A non-null row reloads every editor field from
                     // the grid.
                     _wybranyWiersz = value;
-                    int WybranyId_Zapytania = WybranyWiersz._Id_zapytania;
-
-                    RadGridViewSelecitonChanged(WybranyId_Zapytania);
+                    RadGridViewSelecitonChanged(WybranyWiersz._Id_zapytania);
                 }
 
                 OnPropertyChanged(nameof(WybranyWiersz));
@@ -492,11 +490,9 @@ namespace i_ZamDD_WPF.ViewModels
 
                 TypEnabled = false;
 
-                __i_ZamDD_Zapytanie oldRow = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania));
-
                 // The name box stays locked when Typ is "S", or the column is named "Check" or
                 // "IleDoZam". Every other column may be renamed.
-                if (!(WybranyWiersz.Typ != "S" && WybranyWiersz._Nazwa != "Check") || WybranyWiersz._Nazwa == "IleDoZam")
+                if (WybranyWiersz.Typ == "S" || WybranyWiersz._Nazwa == "Check" || WybranyWiersz._Nazwa == "IleDoZam")
                 {
                     TbNazwaEnabled = false;
                 }
@@ -586,23 +582,23 @@ namespace i_ZamDD_WPF.ViewModels
 
                 // _Typ is used directly as a position in TypList. This relies on Typ.Typs being
                 // ordered so that each entry's Val equals its index.
-                TypSelectedIndex = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania))._Typ;
+                TypSelectedIndex = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == IdZapytania)._Typ;
 
-                TbNazwaText = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania))._Nazwa;
-                TbNazwaWyswietlanaText = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania))._NazwaWyswietlana;
+                TbNazwaText = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == IdZapytania)._Nazwa;
+                TbNazwaWyswietlanaText = RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == IdZapytania)._NazwaWyswietlana;
                 // FormatList and WyrownanieList must already be filled, by OdswierzKolumny or a
                 // save. Otherwise they are null here and the catch shows the error. When the
                 // stored name matches no entry, FirstOrDefault gives null and IndexOf returns -1.
                 FormatowanieSelectedIndex =
                 FormatList.
-                    IndexOf(FormatList.Where(f => f.Name == RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania))._Formatowanie).FirstOrDefault());
+                    IndexOf(FormatList.Where(f => f.Name == RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == IdZapytania)._Formatowanie).FirstOrDefault());
 
                 WyrownanieSelectedIndex =
                 WyrownanieList.
-                            IndexOf(WyrownanieList.Where(f => f.Name == RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania))._Wyrownanie).FirstOrDefault());
+                            IndexOf(WyrownanieList.Where(f => f.Name == RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == IdZapytania)._Wyrownanie).FirstOrDefault());
 
-                KolejnoscValue = Convert.ToInt32(RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania))._Kolejnosc);
-                WyswietlanaIsChecked = Convert.ToBoolean(RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == Convert.ToInt32(IdZapytania))._Aktywne);
+                KolejnoscValue = Convert.ToInt32(RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == IdZapytania)._Kolejnosc);
+                WyswietlanaIsChecked = Convert.ToBoolean(RadGVKolumny.FirstOrDefault(c => c._Id_zapytania == IdZapytania)._Aktywne);
 
                 Kontener2IsEnabled = false;
                 KontenerIsEnabled = false;
@@ -677,7 +673,7 @@ namespace i_ZamDD_WPF.ViewModels
                     // The selected type index is kept in temp while TypList is replaced with a new
                     // list, and written back afterwards. That way the user's choice survives the
                     // rebuild.
-                    int temp = 0; temp = TypSelectedIndex;
+                    int temp = TypSelectedIndex;
 
                     TypList = new List<MyComboBoxList>();
                     TypList.AddRange(i_ZamDD_WPF.Wspolne.Typ.Typs.ToList().Select(z => new MyComboBoxList() { ID = z.Val, Name = z.Display }));
@@ -818,7 +814,7 @@ namespace i_ZamDD_WPF.ViewModels
                             _Nazwa = TbNazwaText,
                             _NazwaWyswietlana = TbNazwaWyswietlanaText,
                             _Systemowa = false,
-                            _Typ = Convert.ToInt32(TypList.ElementAt(TypSelectedIndex).ID),
+                            _Typ = TypList.ElementAt(TypSelectedIndex).ID,
                             _Wyrownanie = WyrownanieList.ElementAt(WyrownanieSelectedIndex).Name
                         });
                     }

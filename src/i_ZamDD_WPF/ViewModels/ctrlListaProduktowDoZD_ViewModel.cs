@@ -382,7 +382,7 @@ namespace i_ZamDD_WPF.ViewModels
                 gvDane.ItemsSource = null;
                 gvDane.Columns.Clear();
                 string query = "";
-                int val = 0;
+                int limitCzasuPolaczenia = 0;
                 try
                 {
                     if (czyDemo)
@@ -394,18 +394,18 @@ namespace i_ZamDD_WPF.ViewModels
                     {
                         // Captured before opening the connection, so the error message can show
                         // the timeout even if Open fails.
-                        val = con.ConnectionTimeout;
+                        limitCzasuPolaczenia = con.ConnectionTimeout;
                         con.Open();
                         StringBuilder sql = new StringBuilder();
 
-                        var w = KolumnyWyr(sConStr, zapytania, idProfilu);
+                        var kolumnyWyl = KolumnyWyr(sConStr, zapytania, idProfilu);
                         //opakowanie
-                        if (w != null)
+                        if (kolumnyWyl != null)
                         {
                             // The configured expressions go into an outer SELECT over the base
                             // query, so they can refer to the aliases of the inner columns by
                             // name. The matching ") Q" is appended further down.
-                            sql.AppendLine($"SELECT *, {w} FROM(");
+                            sql.AppendLine($"SELECT *, {kolumnyWyl} FROM(");
                         }
 
                         sql.AppendLine("SELECT ");
@@ -419,13 +419,13 @@ namespace i_ZamDD_WPF.ViewModels
 
 
                         sql.AppendLine(KolumnyStale(sConStr, zapytania, idProfilu));
-                        var z = KolumnyDokumentow(sConStr, zapytania, idProfilu);
-                        if (z != null)
-                            sql.AppendLine("\n," + z);
+                        var kolumnyDok = KolumnyDokumentow(sConStr, zapytania, idProfilu);
+                        if (kolumnyDok != null)
+                            sql.AppendLine("\n," + kolumnyDok);
 
-                        var r = KolumnyMiarMagazynu(sConStr, zapytania, idProfilu);
-                        if (r != null)
-                            sql.AppendLine("\n," + r);
+                        var kolumnyMag = KolumnyMiarMagazynu(sConStr, zapytania, idProfilu);
+                        if (kolumnyMag != null)
+                            sql.AppendLine("\n," + kolumnyMag);
                         sql.AppendLine("FROM ModelDanychContainer.[Asortymenty] AS Tw");
 
                         sql.AppendLine("LEFT JOIN ModelDanychContainer.[GrupyAsortymentu] AS Grupa WITH (NOLOCK) ON (Grupa.[Id] = Tw.Grupa_Id)");
@@ -548,7 +548,7 @@ namespace i_ZamDD_WPF.ViewModels
                         }
                         if (!CzyWersjaRK)
                         {
-                            if (w != null)
+                            if (kolumnyWyl != null)
                                 sql.AppendLine(") Q");
                         }
                         else
@@ -615,12 +615,6 @@ namespace i_ZamDD_WPF.ViewModels
                                     c.Header = column.ColumnName;
                                     c.UniqueName = column.ColumnName;
 
-
-                                    var x = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
-                                    x.NumberFormat.NumberGroupSeparator = " ";
-                                    x.NumberFormat.NumberDecimalSeparator = ",";
-
-                                    var formatowanie = item._Formatowanie;
                                     // The display pattern maps to a .NET format. For example, "999
                                     // 999.99" becomes N2, showing 1234.5 with two decimals and the
                                     // culture's separators. Any other value falls back to N3.
@@ -644,13 +638,6 @@ namespace i_ZamDD_WPF.ViewModels
                                 var item = zapytania.Where(z => z._Typ != 3 && z._Nazwa == column.ColumnName).FirstOrDefault();
                                 GridViewDataColumn c = new GridViewDataColumn();
                                 c.Header = column.ColumnName;
-
-                                var x = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
-                                x.NumberFormat.NumberGroupSeparator = " ";
-                                x.NumberFormat.NumberDecimalSeparator = ",";
-
-
-                                var formatowanie = item._Formatowanie;
                                 c.DataFormatString = item._Formatowanie == "999 999.999" ? "{0:N3}" :
                                     item._Formatowanie == "999 999.99" ? "{0:N2}" :
                                     item._Formatowanie == "999 999.9" ? "{0:N1}" :
@@ -678,7 +665,7 @@ namespace i_ZamDD_WPF.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message + " ct=" + val.ToString(), $"ZasilGrida()", MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(ex.Message + " ct=" + limitCzasuPolaczenia.ToString(), $"ZasilGrida()", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -702,22 +689,22 @@ namespace i_ZamDD_WPF.ViewModels
         /// "4,9". The sentinel "BrakElementow" means nothing is selected, and callers then add no
         /// condition.
         /// </summary>
-        string PobierzFiltr(string sb, ref RadAutoCompleteBox completeBox)
+        string PobierzFiltr(string wynik, ref RadAutoCompleteBox completeBox)
         {
             int counter = 0;
             foreach (var t in completeBox.SelectedItems)
             {
-                MyComboBoxList zbiorN = t as MyComboBoxList;
-                sb = sb + zbiorN.ID.ToString() + ",";
+                MyComboBoxList element = t as MyComboBoxList;
+                wynik = wynik + element.ID.ToString() + ",";
                 counter += 1;
             }
             if (counter==0) return "BrakElementow";
-            if (sb.EndsWith(","))
+            if (wynik.EndsWith(","))
             {
-                sb = sb.Remove(sb.Length - 1);
+                wynik = wynik.Remove(wynik.Length - 1);
             }
 
-            return sb;
+            return wynik;
         }
         /// <summary>
         /// Sets visibility, editability and display order from the config, in _Kolejnosc order.
@@ -776,7 +763,7 @@ namespace i_ZamDD_WPF.ViewModels
                     }
                     // Display positions follow the sorted order without gaps. _Kolejnosc 5, 10 and
                     // 20 give positions 0, 1 and 2.
-                    gvDane.Columns[gvDane.Columns.IndexOf(gvDane.Columns[t._Nazwa])].DisplayIndex = counter;
+                    gvDane.Columns[t._Nazwa].DisplayIndex = counter;
                     counter++;
                 }
                 // The DataTable columns must be writable, so ticks and quantities from the grid are
@@ -817,8 +804,8 @@ namespace i_ZamDD_WPF.ViewModels
                         // A null supplier ID becomes 0 through Convert.ToInt32.
                         ret.Add(new DaneZamowienia
                         {
-                            IdTow = Convert.ToInt32(row.Field<int>("tw_Id")),
-                            Ilosc = Convert.ToDecimal(row.Field<decimal>("IleDoZam")),
+                            IdTow = row.Field<int>("tw_Id"),
+                            Ilosc = row.Field<decimal>("IleDoZam"),
                             JMZ = row.Field<string>("JMZ").ToString(),
                             Dostawca = Convert.ToInt32(row.Field<int?>("tw_IdPodstDostawca"))
                         });
