@@ -336,12 +336,10 @@ namespace PomocneRad
             List<Pomocne.MyComboBoxList> MyListaComboBox = new List<Pomocne.MyComboBoxList>();
             foreach (Pomocne.MyComboBoxList element in Lista.Items)
             {
-                int id = element.ID;
-                string Name = element.Name;
                 MyListaComboBox.Add(new Pomocne.MyComboBoxList
                 {
-                    ID = id,
-                    Name = Name
+                    ID = element.ID,
+                    Name = element.Name
                 });
             }  
             for (int i = 0; i < Lista.Items.Count; i++)
@@ -442,15 +440,13 @@ namespace PomocneRad
     }
 
     /// <summary>
+    /// Funkcje ułatwiające odczyt danych z SQL
     /// Each getter looks up the column by name, so a missing column makes GetOrdinal throw
     /// IndexOutOfRangeException. NULL is mapped to a type default (false, null, MinValue, 0,
     /// Guid.Empty or an empty string). Only the Nullable variants let a caller tell NULL apart from
     /// a stored default.
     /// </summary>
     [ComVisible(false)]
-    /// <summary>
-    /// Funkcje ułatwiające odczyt danych z SQL
-    /// </summary>
     public class SqlDataHelper
     {
         public static bool GetBoolean(IDataReader rdr, string columnName)

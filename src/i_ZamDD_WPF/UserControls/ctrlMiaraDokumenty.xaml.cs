@@ -87,16 +87,15 @@ namespace i_ZamDD_WPF.UserControls
                                                                        new MyComboBoxList() { ID = 5, Name = "Dokumenty zamówienia" },
                                                                        new MyComboBoxList() { ID = 6, Name = "Dokumenty zlecenia" }
                                                                      };
-            using (SqlConnection _Sciezka = new System.Data.SqlClient.SqlConnection(CS))
+            using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(CS))
             {
                 radCBRodzDok.ItemsSource = Rodzaj;
-                _Sciezka.Open();
-                string sql = "";
-                PomocneAutoCompleteBox.ZasilKontrolkeMagazynu(ref radCBMagazyny, _Sciezka);
-                PomocneAutoCompleteBox.ZasilKontrolke(ref radCBKategoria, _Sciezka, "SELECT Id , Nazwa FROM ModelDanychContainer.KategorieDokumentow", "Id", "Nazwa");
-                PomocneAutoCompleteBox.ZasilKontrolke(ref radCBFlaga, _Sciezka, "SELECT Id , Nazwa FROM ModelDanychContainer.FlagiWlasne", "Id", "Nazwa");
+                conn.Open();
+                PomocneAutoCompleteBox.ZasilKontrolkeMagazynu(ref radCBMagazyny, conn);
+                PomocneAutoCompleteBox.ZasilKontrolke(ref radCBKategoria, conn, "SELECT Id , Nazwa FROM ModelDanychContainer.KategorieDokumentow", "Id", "Nazwa");
+                PomocneAutoCompleteBox.ZasilKontrolke(ref radCBFlaga, conn, "SELECT Id , Nazwa FROM ModelDanychContainer.FlagiWlasne", "Id", "Nazwa");
 
-                _Sciezka.Close();
+                conn.Close();
             }
 
 
@@ -104,7 +103,6 @@ namespace i_ZamDD_WPF.UserControls
 
         public string ToSQL()
         {
-            IEnumerable MiaryAll = radCBTypDok.SelectedItems;
             // The subquery is correlated, so the enclosing query must expose the aliases Tw and
             // Magazyny. SUM over no rows yields NULL, which isnull turns into 0. A status whose
             // Zamkniety is null counts as open. Warehouses in the profile of the user whose
@@ -137,8 +135,7 @@ namespace i_ZamDD_WPF.UserControls
             // swallowed, so the query is returned without a date condition.
             try
             {
-                string v = ((DockData.Children[0] as ctrl_WyborDaty)).Warunek;
-                sqlWhere += v;
+                sqlWhere += (DockData.Children[0] as ctrl_WyborDaty).Warunek;
             }
             catch { }
 
@@ -239,11 +236,11 @@ namespace i_ZamDD_WPF.UserControls
         {
             UstawieniaDokumentow = JsonConvert.DeserializeObject<Dictionary<string, List<MyComboBoxList>>>(Json);
 
-            foreach (var Kolejn in UstawieniaDokumentow)
+            foreach (var wpis in UstawieniaDokumentow)
             {
-                if (Kolejn.Key == "Magazyny")
+                if (wpis.Key == "Magazyny")
                 {
-                    foreach (var item in Kolejn.Value)
+                    foreach (var item in wpis.Value)
                     {
                         // Single throws when a saved ID is missing from the current list, for
                         // example a warehouse no longer present. The exception leaves FromJson, so
@@ -251,30 +248,30 @@ namespace i_ZamDD_WPF.UserControls
                         radCBMagazyny.SelectedItem = (radCBMagazyny.ItemsSource as List<MyComboBoxList>).Where(x => (x.ID == Convert.ToInt32(item.ID))).Single();
                     }
                 }
-                if (Kolejn.Key == "Flagi")
+                if (wpis.Key == "Flagi")
                 {
-                    foreach (var item in Kolejn.Value)
+                    foreach (var item in wpis.Value)
                     {
                         radCBFlaga.SelectedItem = (radCBFlaga.ItemsSource as List<MyComboBoxList>).Where(x => (x.ID == Convert.ToInt32(item.ID))).Single();
                     }
                 }
-                if (Kolejn.Key == "Kategorie")
+                if (wpis.Key == "Kategorie")
                 {
-                    foreach (var item in Kolejn.Value)
+                    foreach (var item in wpis.Value)
                     {
                         radCBKategoria.SelectedItem = (radCBKategoria.ItemsSource as List<MyComboBoxList>).Where(x => (x.ID == Convert.ToInt32(item.ID))).Single();
                     }
                 }
-                if (Kolejn.Key == "Rodzaje")
+                if (wpis.Key == "Rodzaje")
                 {
-                    foreach (var item in Kolejn.Value)
+                    foreach (var item in wpis.Value)
                     {
                         radCBRodzDok.SelectedItem = (radCBRodzDok.ItemsSource as List<MyComboBoxList>).Where(x => (x.ID == Convert.ToInt32(item.ID))).Single();
                     }
                 }
-                if (Kolejn.Key == "Typy")
+                if (wpis.Key == "Typy")
                 {
-                    foreach (var item in Kolejn.Value)
+                    foreach (var item in wpis.Value)
                     {
                         // Type IDs are set per group list and repeat across groups: ID 1 is PW for
                         // group 1 and FS for group 2. This lookup is only right once the Rodzaje
@@ -282,11 +279,11 @@ namespace i_ZamDD_WPF.UserControls
                         radCBTypDok.SelectedItem = (radCBTypDok.ItemsSource as List<MyComboBoxList>).Where(x => (x.ID == Convert.ToInt32(item.ID))).Single();
                     }
                 }
-                if (Kolejn.Key == "Daty")
+                if (wpis.Key == "Daty")
                 {
                     try
                     {
-                        (DockData.Children[0] as ctrl_WyborDaty).UstawDaty(Kolejn.Value);
+                        (DockData.Children[0] as ctrl_WyborDaty).UstawDaty(wpis.Value);
                     }
                     catch { }
                 }
@@ -332,16 +329,16 @@ namespace i_ZamDD_WPF.UserControls
                         // group survives into ToSQL or ToJson. Every case below does the same.
                         radCBTypDok.ItemsSource = new List<MyComboBoxList>();
                         radCBTypDok.SelectedItems = null;
-                        using (SqlConnection _Sciezka = new System.Data.SqlClient.SqlConnection(this.SconStr))
+                        using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(this.SconStr))
                         {
-                            if (_Sciezka.State == System.Data.ConnectionState.Closed) { _Sciezka.Open(); }
+                            if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
                             sql = "select '1' AS Id, 'PW' AS Nazwa UNION " +
                                   "  select '2' AS Id, 'MP' AS Nazwa UNION " +
                                   "               select '3' AS Id, 'PV' AS Nazwa UNION " +
                                   "       select '4' AS Id, 'PZ' AS Nazwa  UNION " +
                                   "        select '5' AS Id, 'KPZ'    ";
-                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, _Sciezka, sql, "Id", "Nazwa");
-                            if (_Sciezka.State == System.Data.ConnectionState.Open) { _Sciezka.Close(); }
+                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, conn, sql, "Id", "Nazwa");
+                            if (conn.State == System.Data.ConnectionState.Open) { conn.Close(); }
                         }
                         break;
                     }
@@ -350,18 +347,18 @@ namespace i_ZamDD_WPF.UserControls
                     {
                         radCBTypDok.ItemsSource = new List<MyComboBoxList>();
                         radCBTypDok.SelectedItems = null;
-                        using (SqlConnection _Sciezka = new System.Data.SqlClient.SqlConnection(this.SconStr))
+                        using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(this.SconStr))
                         {
-                            if (_Sciezka.State == System.Data.ConnectionState.Closed) { _Sciezka.Open(); }
+                            if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
                             sql = "select '1' AS Id, 'FS' AS Nazwa UNION " +
                                                  "select '2' AS Id, 'KFS' AS Nazwa UNION " +
                                                  "select '3' AS Id, 'PA' AS Nazwa UNION " +
                                                  "    select '4' AS Id, 'PI' AS Nazwa  ";
 
-                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, _Sciezka, sql, "Id", "Nazwa");
+                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, conn, sql, "Id", "Nazwa");
 
 
-                            if (_Sciezka.State == System.Data.ConnectionState.Open) { _Sciezka.Close(); }
+                            if (conn.State == System.Data.ConnectionState.Open) { conn.Close(); }
                         }
                         break;
                     }
@@ -370,9 +367,9 @@ namespace i_ZamDD_WPF.UserControls
                     {
                         radCBTypDok.ItemsSource = new List<MyComboBoxList>();
                         radCBTypDok.SelectedItems = null;
-                        using (SqlConnection _Sciezka = new System.Data.SqlClient.SqlConnection(this.SconStr))
+                        using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(this.SconStr))
                         {
-                            if (_Sciezka.State == System.Data.ConnectionState.Closed) { _Sciezka.Open(); }
+                            if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
                             sql = "select '1' AS Id, 'MP' AS Nazwa UNION " +
                                                  "select '2' AS Id, 'WV'  AS Nazwa UNION " +
                                                  " select '3' AS Id, 'WZ' AS Nazwa UNION " +
@@ -380,8 +377,8 @@ namespace i_ZamDD_WPF.UserControls
                                                  "        select '5' AS Id, 'MV' UNION " +
                                                  "        select '6' AS Id, 'KWZ'       ";
 
-                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, _Sciezka, sql, "Id", "Nazwa");
-                            if (_Sciezka.State == System.Data.ConnectionState.Open) { _Sciezka.Close(); }
+                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, conn, sql, "Id", "Nazwa");
+                            if (conn.State == System.Data.ConnectionState.Open) { conn.Close(); }
                         }
                         break;
                     }
@@ -390,16 +387,16 @@ namespace i_ZamDD_WPF.UserControls
                     {
                         radCBTypDok.ItemsSource = new List<MyComboBoxList>();
                         radCBTypDok.SelectedItems = null;
-                        using (SqlConnection _Sciezka = new System.Data.SqlClient.SqlConnection(this.SconStr))
+                        using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(this.SconStr))
                         {
-                            if (_Sciezka.State == System.Data.ConnectionState.Closed) { _Sciezka.Open(); }
+                            if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
                             sql = "select '1' AS Id, 'NK' AS Nazwa UNION " +
                                  "                     select '2' AS Id, 'FZ' AS Nazwa UNION " +
                                          "               select '3' AS Id, 'RR' AS Nazwa  ";
 
 
-                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, _Sciezka, sql, "Id", "Nazwa");
-                            if (_Sciezka.State == System.Data.ConnectionState.Open) { _Sciezka.Close(); }
+                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, conn, sql, "Id", "Nazwa");
+                            if (conn.State == System.Data.ConnectionState.Open) { conn.Close(); }
                         }
                         break;
                     }
@@ -407,15 +404,15 @@ namespace i_ZamDD_WPF.UserControls
                     {
                         radCBTypDok.ItemsSource = new List<MyComboBoxList>();
                         radCBTypDok.SelectedItems = null;
-                        using (SqlConnection _Sciezka = new System.Data.SqlClient.SqlConnection(this.SconStr))
+                        using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(this.SconStr))
                         {
-                            if (_Sciezka.State == System.Data.ConnectionState.Closed) { _Sciezka.Open(); }
+                            if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
                             sql = "select '1' AS Id, 'ZK' AS Nazwa Union select '2' AS Id, 'FP' AS Nazwa ";
 
 
 
-                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, _Sciezka, sql, "Id", "Nazwa");
-                            if (_Sciezka.State == System.Data.ConnectionState.Open) { _Sciezka.Close(); }
+                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, conn, sql, "Id", "Nazwa");
+                            if (conn.State == System.Data.ConnectionState.Open) { conn.Close(); }
                         }
                         break;
                     }
@@ -423,16 +420,16 @@ namespace i_ZamDD_WPF.UserControls
                     {
                         radCBTypDok.ItemsSource = new List<MyComboBoxList>();
                         radCBTypDok.SelectedItems = null;
-                        using (SqlConnection _Sciezka = new System.Data.SqlClient.SqlConnection(this.SconStr))
+                        using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(this.SconStr))
                         {
-                            if (_Sciezka.State == System.Data.ConnectionState.Closed) { _Sciezka.Open(); }
+                            if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
                             sql = "select '14' AS Id, 'ZD' AS Nazwa UNION " +
                                  "select '15' AS Id, 'ZM' AS Nazwa UNION " +
                                          "select '16' AS Id, 'ZR' AS Nazwa ";
 
 
-                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, _Sciezka, sql, "Id", "Nazwa");
-                            if (_Sciezka.State == System.Data.ConnectionState.Open) { _Sciezka.Close(); }
+                            PomocneAutoCompleteBox.ZasilKontrolke(ref radCBTypDok, conn, sql, "Id", "Nazwa");
+                            if (conn.State == System.Data.ConnectionState.Open) { conn.Close(); }
                         }
                         break;
                     }

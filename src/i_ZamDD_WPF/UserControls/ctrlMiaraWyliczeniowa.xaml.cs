@@ -16,7 +16,7 @@ namespace i_ZamDD_WPF.UserControls
     /// </summary>
     public partial class ctrlMiaraWyliczeniowa : UserControl
     {
-        DataTable rgv = null;
+        DataTable tabelaKolumn = null;
 
         public ctrlMiaraWyliczeniowa()
         {
@@ -47,8 +47,8 @@ namespace i_ZamDD_WPF.UserControls
         {
 
             
-            // UstawExpression must have run first so rgv holds that row.
-            OknoEdycjiWyrazenia ok = new OknoEdycjiWyrazenia(rgv.DefaultView[0]);
+            // UstawExpression must have run first so tabelaKolumn holds that row.
+            OknoEdycjiWyrazenia ok = new OknoEdycjiWyrazenia(tabelaKolumn.DefaultView[0]);
 
             ok.MinHeight = 450;
             ok.MinWidth = 450;
@@ -57,9 +57,9 @@ namespace i_ZamDD_WPF.UserControls
 
             ok.Owner = this;
 
-            var open = ok.ShowDialog();
+            var wynik = ok.ShowDialog();
             // ShowDialog returns bool?; cancelling leaves the formula unchanged.
-            if (open == true)
+            if (wynik == true)
             {
                 radTbFormula.Text = ok.ExpresionEditor.ExpressionText;
             }
@@ -85,7 +85,7 @@ namespace i_ZamDD_WPF.UserControls
 
             // The editor is handed row 0, so the table needs one row. Its values stay DBNull.
             NowaTabela.Rows.Add(dr);
-            rgv = NowaTabela;      
+            tabelaKolumn = NowaTabela;      
            
         }
 

@@ -32,7 +32,7 @@ namespace i_ZamDD_WPF.UserControls
         public string Rodzaj { get; set; }
         /// <summary>
         /// SQL fragment added to an existing WHERE clause. Every form built in this class starts
-        /// with AND, and it is empty after the checkbox is cleared.
+        /// with AND, and it is empty after lblNapis_Unchecked runs.
         /// </summary>
         public string Warunek { get; set; }
         /// <summary>
@@ -69,21 +69,12 @@ namespace i_ZamDD_WPF.UserControls
             // is assigned.
             this.radComboWyborDaty.SelectedIndex = index;            
             Rodzaj = "Data wprowadzenia";
-            try
-            {
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show(e.Message);
-            }
-
             Zapytanie = zapytanie;
             // The caller's dates fill the pickers; a preset below replaces them, the custom period
             // keeps them.
             this.radDataOd.SelectedValue = dataOd;
             this.radDataDo.SelectedValue = dataDo;
-            // The pickers start disabled. Only the custom-range cases and lblNapis_Checked enable
-            // them.
+            // The pickers start disabled. Only the custom-range cases enable them.
             this.radDataOd.IsEnabled = false;
             this.radDataDo.IsEnabled = false;
             if (index != -1)
@@ -224,9 +215,9 @@ namespace i_ZamDD_WPF.UserControls
         /// </summary>
         private void UstawDaty()
         {
-            int iIndex = (this.radComboWyborDaty.SelectedItem as MyComboBoxList)?.ID ?? 0;
+            int idOkresu = (this.radComboWyborDaty.SelectedItem as MyComboBoxList)?.ID ?? 0;
 
-            switch (iIndex)
+            switch (idOkresu)
             {
                 case 1://Biezacy dzien
                     {
@@ -296,7 +287,6 @@ namespace i_ZamDD_WPF.UserControls
                 case 5://Bieżący Rok
                     {
                         DateTime date = DateTime.Now.Date;
-                        int year = date.Year - 1;
 
                         DateTime firstDayOfThisCalendarYear = new DateTime(date.Year, 1, 1);
                         DateTime lastDayOfThisCalendarYear = firstDayOfThisCalendarYear.AddYears(1).AddDays(-1);
@@ -337,7 +327,6 @@ namespace i_ZamDD_WPF.UserControls
                     break;
                 case 8://Poprzedni kwartał
                     {
-                        DateTime date = DateTime.Now.Date;
                         // Three months back always lands in the previous quarter, even across a
                         // year boundary. January gives October of the year before, hence
                         // minus3.Year.
@@ -363,7 +352,6 @@ namespace i_ZamDD_WPF.UserControls
                     break;
                 case 9://Poprzedni rok
                     {
-                        DateTime date = DateTime.Now.Date;
                         DateTime minus1 = DateTime.Now.Date.AddYears(-1);
                         DateTime firstDayOfCalendarYear = new DateTime(minus1.Year, 1, 1);
                         DateTime lastDayOfCalendarYear = firstDayOfCalendarYear.AddYears(1).AddDays(-1);
@@ -479,9 +467,9 @@ namespace i_ZamDD_WPF.UserControls
 
                     // Val's ToString must give JSON of UstawieniaDaty, or JsonConvert throws. The
                     // time part is dropped by .Date.
-                    UstawieniaDaty re = JsonConvert.DeserializeObject<UstawieniaDaty>(item.Val.ToString());
-                    this.radDataOd.SelectedDate = re.DataOd.Date;
-                    this.radDataDo.SelectedDate = re.DataDo.Date;
+                    UstawieniaDaty daty = JsonConvert.DeserializeObject<UstawieniaDaty>(item.Val.ToString());
+                    this.radDataOd.SelectedDate = daty.DataOd.Date;
+                    this.radDataDo.SelectedDate = daty.DataDo.Date;
 
 
                 }

@@ -258,7 +258,7 @@ namespace i_ZamDD_WPF.Wspolne
                         myCmd.Parameters.Add(new SqlParameter("@Aplikacja", sAplikacja));
                         myCmd.Parameters.Add(new SqlParameter("@Nazwa", sNazwa));
 
-                        int rowsAdded = myCmd.ExecuteNonQuery();
+                        int rowsDeleted = myCmd.ExecuteNonQuery();
                     }
                 }
             }
@@ -287,7 +287,7 @@ namespace i_ZamDD_WPF.Wspolne
                     myCmd.Parameters.Add(new SqlParameter("@Aplikacja", sAplikacja));
                     myCmd.Parameters.Add(new SqlParameter("@Nazwa", sNazwa));
 
-                    int rowsAdded = myCmd.ExecuteNonQuery();
+                    int rowsDeleted = myCmd.ExecuteNonQuery();
                 }
             }
             catch (Exception e)

@@ -120,8 +120,6 @@ namespace i_ZamDD_WPF.Wspolne
             try
             {
                 //Ładowanie danych dla filtra
-                string sQuery = zapytanieSQL;
-
                 if (myConn.State == System.Data.ConnectionState.Closed)
                 {
                     myConn.Open();
@@ -130,7 +128,7 @@ namespace i_ZamDD_WPF.Wspolne
                 {
                     cmd.CommandType = CommandType.Text;
                     cmd.Connection = myConn;
-                    cmd.CommandText = sQuery;
+                    cmd.CommandText = zapytanieSQL;
 
                     using (var sqlDataReader = cmd.ExecuteReader())
                     {
