@@ -363,21 +363,21 @@ namespace i_ZamDDNexo_v4.ViewModels
                     txtBl.SetValue(FrameworkElement.MarginProperty, new Thickness(5, 5, 0, 0));
                     stackPanel.AppendChild(txtBl);
 
-                    var hederControl = new FrameworkElementFactory(typeof(ctrl_RadTabItemHeaderTemplate));
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.idProfilu, dataTable.Rows[i]["id_profilu"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyPubliczne, dataTable.Rows[i]["CzyPrywatne"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.nazwa, dataTable.Rows[i]["Nazwa"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.idUsera, dataTable.Rows[i]["id_wlasciciela"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.idWlasciciela, idWlasciciela);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.sConnStr, sConStr);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyDemo, CzyDemo);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrGrupy, dataTable.Rows[i]["Filtr_Grupy"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrCechy, dataTable.Rows[i]["Filtr_Cechy"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrFlagi, dataTable.Rows[i]["Filtr_Flagi"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrDostawcy, dataTable.Rows[i]["Filtr_Dostawcy"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrProducenci, dataTable.Rows[i]["Filtr_Producenci"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrMagazyny, dataTable.Rows[i]["Filtr_Magazyny"]);
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.myDelegate, myDelegate);
+                    var headerControl = new FrameworkElementFactory(typeof(ctrl_RadTabItemHeaderTemplate));
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.idProfilu, dataTable.Rows[i]["id_profilu"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyPubliczne, dataTable.Rows[i]["CzyPrywatne"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.nazwa, dataTable.Rows[i]["Nazwa"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.idUsera, dataTable.Rows[i]["id_wlasciciela"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.idWlasciciela, idWlasciciela);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.sConnStr, sConStr);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyDemo, CzyDemo);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrGrupy, dataTable.Rows[i]["Filtr_Grupy"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrCechy, dataTable.Rows[i]["Filtr_Cechy"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrFlagi, dataTable.Rows[i]["Filtr_Flagi"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrDostawcy, dataTable.Rows[i]["Filtr_Dostawcy"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrProducenci, dataTable.Rows[i]["Filtr_Producenci"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.filtrMagazyny, dataTable.Rows[i]["Filtr_Magazyny"]);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.myDelegate, myDelegate);
 
                     //serializacja zapytan
                     // The same deserialized list is passed to the header control and stored in
@@ -385,9 +385,9 @@ namespace i_ZamDDNexo_v4.ViewModels
                     // copy, so a column edit that is not saved stays out of the tab.
                     List<__i_ZamDD_Zapytanie> zap = JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(dataTable.Rows[i]["Zapytania"].ToString());
 
-                    hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.zapytania, zap);
+                    headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.zapytania, zap);
 
-                    stackPanel.AppendChild(hederControl);
+                    stackPanel.AppendChild(headerControl);
 
 
                     dataTemplate.VisualTree = stackPanel;
@@ -923,7 +923,7 @@ namespace i_ZamDDNexo_v4.ViewModels
                             win.FiltrGrupy,
                             win.FiltrCechy,
                             win.FiltrFlagi,
-                            win.FiltrDostrawcy,
+                            win.FiltrDostawcy,
                             win.FiltrProducenta,
                             win.FiltrMagazynu);
 
@@ -952,20 +952,20 @@ namespace i_ZamDDNexo_v4.ViewModels
                             txtBl.SetValue(FrameworkElement.MarginProperty, new Thickness(5, 5, 0, 0));
                             stackPanel.AppendChild(txtBl);
 
-                            var hederControl = new FrameworkElementFactory(typeof(ctrl_RadTabItemHeaderTemplate));
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.idProfilu, win.IdProfilu);
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyPubliczne, win.CzyPubliczne);
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.nazwa, win.Nazwa);
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.idWlasciciela, idWlasciciela);
+                            var headerControl = new FrameworkElementFactory(typeof(ctrl_RadTabItemHeaderTemplate));
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.idProfilu, win.IdProfilu);
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyPubliczne, win.CzyPubliczne);
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.nazwa, win.Nazwa);
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.idWlasciciela, idWlasciciela);
                             // For a new profile the owner and the current user are the same id. In
                             // WyswietlZakladki idUsera comes from the row's owner instead.
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.idUsera, idWlasciciela);
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.myDelegate, myDelegate);
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.sConnStr, sConStr);
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyDemo, CzyDemo);
-                            hederControl.SetValue(ctrl_RadTabItemHeaderTemplate.zapytania, JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(win.Zapytania));
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.idUsera, idWlasciciela);
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.myDelegate, myDelegate);
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.sConnStr, sConStr);
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.czyDemo, CzyDemo);
+                            headerControl.SetValue(ctrl_RadTabItemHeaderTemplate.zapytania, JsonConvert.DeserializeObject<List<__i_ZamDD_Zapytanie>>(win.Zapytania));
 
-                            stackPanel.AppendChild(hederControl);
+                            stackPanel.AppendChild(headerControl);
 
 
                             dataTemplate.VisualTree = stackPanel;

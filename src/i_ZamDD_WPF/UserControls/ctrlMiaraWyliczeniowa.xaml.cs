@@ -53,7 +53,7 @@ namespace i_ZamDD_WPF.UserControls
             ok.MinHeight = 450;
             ok.MinWidth = 450;
 
-            ok.ExpresionEditor.ExpressionText = radTbFormula.Text;
+            ok.ExpressionEditor.ExpressionText = radTbFormula.Text;
 
             ok.Owner = this;
 
@@ -61,7 +61,7 @@ namespace i_ZamDD_WPF.UserControls
             // ShowDialog returns bool?; cancelling leaves the formula unchanged.
             if (wynik == true)
             {
-                radTbFormula.Text = ok.ExpresionEditor.ExpressionText;
+                radTbFormula.Text = ok.ExpressionEditor.ExpressionText;
             }
 
 

@@ -13,7 +13,7 @@ namespace i_ZamDD_WPF.Views
         public OknoEdycjiWyrazenia(DataRowView wiersz)
         {
             this.InitializeComponent();
-            this.ExpresionEditor.Item = wiersz;
+            this.ExpressionEditor.Item = wiersz;
         }
         private void RadButton_Click(object sender, RoutedEventArgs e)
         {

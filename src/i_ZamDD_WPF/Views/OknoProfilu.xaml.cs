@@ -33,7 +33,7 @@ namespace i_ZamDD_WPF.Views
 
         public string FiltrGrupy { get; set; }
         public string FiltrCechy { get; set; }
-        public string FiltrDostrawcy { get; set; }
+        public string FiltrDostawcy { get; set; }
         public string FiltrProducenta { get; set; }
         public string FiltrFlagi { get; set; }
         public string FiltrMagazynu { get; set; }
@@ -251,7 +251,7 @@ namespace i_ZamDD_WPF.Views
                         // Saving sets CzyMoznaZamknac and calls Close itself, so the nested close
                         // does not show this question a second time. A refused or failed save
                         // leaves it false and the window stays open with the changes.
-                        OnZapiszPrfilClick();
+                        OnZapiszProfilClick();
                         e.Cancel = !CzyMoznaZamknac;
                     }
                     else if (result == System.Windows.MessageBoxResult.No)
@@ -757,7 +757,7 @@ namespace i_ZamDD_WPF.Views
                 FiltrGrupy = PobierzGrupy("");
                 FiltrCechy = PobierzCechy("");
                 FiltrProducenta = PobierzProducentow("");
-                FiltrDostrawcy = PobierzDostawcow("");
+                FiltrDostawcy = PobierzDostawcow("");
                 FiltrFlagi = PobierzFlagi("");
                 FiltrMagazynu =PobierzMagazyny("");
                 Nazwa = radTBNazwaProfilu.Text;
@@ -766,7 +766,7 @@ namespace i_ZamDD_WPF.Views
                 // gives a null bool?, which Convert.ToBoolean turns into false, so the profile is
                 // saved as public. The returned id replaces IdProfilu, so a profile with id 0 gets
                 // its new id here.
-                IdProfilu =ZamDDPomocne.ZapiszUstawienie(sConStr, IdProfilu, radTBNazwaProfilu.Text, IdUsera.ToString(), 0, 0, 0, 0, Convert.ToBoolean(!cbGlobalny.IsChecked), FiltrGrupy, FiltrCechy, FiltrFlagi, FiltrDostrawcy, FiltrProducenta, FiltrMagazynu, string.Empty, vm.RadGVKolumnyToJson());
+                IdProfilu =ZamDDPomocne.ZapiszUstawienie(sConStr, IdProfilu, radTBNazwaProfilu.Text, IdUsera.ToString(), 0, 0, 0, 0, Convert.ToBoolean(!cbGlobalny.IsChecked), FiltrGrupy, FiltrCechy, FiltrFlagi, FiltrDostawcy, FiltrProducenta, FiltrMagazynu, string.Empty, vm.RadGVKolumnyToJson());
 
 
                 // Closing happens before DialogResult is set. Callers read Nazwa, IdProfilu and
@@ -943,9 +943,9 @@ namespace i_ZamDD_WPF.Views
 
         private void radBtnZapiszProfil_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            OnZapiszPrfilClick();
+            OnZapiszProfilClick();
         }
-        private void OnZapiszPrfilClick()
+        private void OnZapiszProfilClick()
         {
             // This is captured before ZapiszProfil, which overwrites IdProfilu with the saved id.
             // The filter lists are reloaded only after the first save of a new profile.
@@ -1008,7 +1008,7 @@ namespace i_ZamDD_WPF.Views
                         {
                             connection.Open();
                         }
-                        int linesAfffected = command.ExecuteNonQuery();
+                        int linesAffected = command.ExecuteNonQuery();
                         if (connection.State == ConnectionState.Open)
                         {
                             connection.Close();

@@ -18,7 +18,7 @@ namespace i_ZamDD_WPF.Wspolne
         /// by the procedure is returned, so new and existing profiles share one call.
         /// </summary>
         public static int ZapiszUstawienie(string sConStr, int id_profilu, string sNazwa,
-            string sIdWlascicela, int ZD_DomyslnyKontrahent, int ZD_DomyslnyMagazynID, int ZD_DomyslnaCena,
+            string sIdWlasciciela, int ZD_DomyslnyKontrahent, int ZD_DomyslnyMagazynID, int ZD_DomyslnaCena,
             int ZD_PokazywacZD, bool bCzyPrywatne,
             string Filtr_Grupy, string Filtr_Cechy, string Filtr_Flagi, string Filtr_Dostawcy, string Filtr_Producenci,
             string Filtr_Magazyny, string Grid_Ustawienia, string Zapytania)
@@ -41,7 +41,7 @@ namespace i_ZamDD_WPF.Wspolne
                         cmd.Parameters.Add(new SqlParameter("@Nazwa", sNazwa));
                         // A null or empty owner is sent as an empty string, so this parameter
                         // always carries a value.
-                        cmd.Parameters.Add(new SqlParameter("@id_wlasciciela", string.IsNullOrEmpty(sIdWlascicela) ? "" : sIdWlascicela));
+                        cmd.Parameters.Add(new SqlParameter("@id_wlasciciela", string.IsNullOrEmpty(sIdWlasciciela) ? "" : sIdWlasciciela));
                         cmd.Parameters.Add(new SqlParameter("@ZD_DomyslnyKontrahent", ZD_DomyslnyKontrahent));
                         cmd.Parameters.Add(new SqlParameter("@ZD_DomyslnyMagazynID", ZD_DomyslnyMagazynID));
                         cmd.Parameters.Add(new SqlParameter("@ZD_DomyslnaCena", ZD_DomyslnaCena));
