@@ -312,18 +312,7 @@ namespace PomocneRad
         /// </summary>
         public static void UsunElement(ref RadComboBox Lista, int iWybrany)
         {
-            // The other items are kept as they are and put back into the same box.
-            List<object> temp = new List<object>();
-            for (int i = 0; i < Lista.Items.Count; i++)
-            {
-                if (i != iWybrany)
-                {
-                    temp.Add(Lista.Items[i]);
-                }
-            }
-            Lista.Items.Clear();
-            foreach (object element in temp)
-                Lista.Items.Add(element);
+            PomocneComboBox.UsunElement(ref Lista, iWybrany);
         }
         /// <summary>
         /// Ustawienie wybranego elementu na podstawie wartości 
